@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CalculatePing : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void ping()
+    {
+        // The ping runs asynchronously, and time reads -1 until a reply arrives.
+        Ping p = new UnityEngine.Ping("203.0.113.10");
+        GetComponent<Text>().text = p.time.ToString();
+
+
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// status is 0, so it is what an unset PromptType holds.
+/// </summary>
+public enum PromptType
+{
+    status,
+
+    coach
+}

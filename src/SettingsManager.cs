@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SettingsManager : MonoBehaviour {
+
+
+	void Start () {
+		
+	}
+
+}

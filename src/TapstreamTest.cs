@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TapstreamTest : MonoBehaviour {
+
+	void Start () {
+
+	}
+}

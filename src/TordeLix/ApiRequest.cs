@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using UnityEngine;
+namespace TordeLix
+{
+    public class ApiRequest<T>
+    {
+        private Verb httpVerb;
+        private Dictionary<string, object> parameters = new Dictionary<string, object>();
+        private Dictionary<string, string> extHeaders = new Dictionary<string, string>();
+
+        private int PageSize = 10;
+        private int PageIndex = 0;
+
+        private string url;
+        /// <summary>
+        /// The page and size arguments replace the defaults of 0 and 10.
+        /// </summary>
+        public ApiRequest(Verb method, Dictionary<string, string> extraHeaders,
+                          string url, Dictionary<string, object> par,
+                          int page,int size)
+        {
+            httpVerb = method;
+            parameters = par;
+            this.url = url;
+            extHeaders = extraHeaders;
+            PageSize = size;
+            PageIndex = page;
+
+        }
+
+        public void enqueue(RequestCallback<T> reqCallback)
+        {
+            switch (httpVerb)
+            {
+                case Verb.POST:
+                    {
+                        break;
+                    }
+
+                case Verb.GET:
+                    {
+                        break;
+
+                    }
+            }
+            // Logs the full target address, the core base URL followed by the relative url.
+            Debug.Log(Singleton<RequestHelper>.Instance.CoreBaseUrl + url);
+        }
+
+        /// <summary>
+        /// With no parameters the url comes back unchanged and gets no paging values. Example:
+        /// "users/", {q: a}, page 0, size 10 gives "users?q=a&amp;pageindex=0&amp;pagesize=10".
+        /// </summary>
+        private string BuildGetUrl(string url, Dictionary<string, object> parameters)
+        {
+            if (parameters.Count > 0)
+            {
+                // TrimEnd strips every trailing slash before the query starts.
+                if (url.EndsWith("/"))
+                    url = url.TrimEnd("/".ToCharArray());
+                url += "?";
+                int i = 0;
+                foreach (string key in parameters.Keys)
+                {
+                    url += key + "=" + parameters[key];
+                    // No '&' follows the last pair, because each paging value adds its own.
+                    if (i != (parameters.Count - 1))
+                    {
+                        url += "&";
+                    }
+                    i++;
+                }
+                // The key match is case-sensitive, so only exactly "pageindex" or "pagesize"
+                // suppresses the default.
+                if (!parameters.ContainsKey("pageindex"))
+                {
+                    url += "&pageindex=" + PageIndex;
+                }
+
+                if (!parameters.ContainsKey("pagesize"))
+                {
+                    url += "&pagesize=" + PageSize;
+                }
+            }
+            return url;
+        }
+    }
+}
