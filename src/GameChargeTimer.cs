@@ -260,7 +260,7 @@ public class GameChargeTimer : MonoBehaviour
             time += ((int)(second) / 3600).ToString() + "h" + " ";
             second -= ((int)(second) / 3600) * 3600;
             time += ((int)(second) / 60).ToString("00") + "m" + " ";
-            time += (second % 60).ToString("00") + "s";
+            time += ((int)second % 60).ToString("00") + "s";
             chargeTimer.text = time;
         }
     }

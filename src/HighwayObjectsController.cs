@@ -55,12 +55,12 @@ public class HighwayObjectsController : MonoBehaviour
                 GameObject holeParent1 = GameObject.Find("obstacle");
                 if (holeParent != null)
                 {
-                    GameObject.Find("obstacle").gameObject.SetActive(false);
+                    GameObject.Find("obstacle")?.SetActive(false);
 
                 }
                 if (holeParent1 != null)
                 {
-                    GameObject.Find("obstacle").gameObject.SetActive(false);
+                    GameObject.Find("obstacle")?.SetActive(false);
 
                 }
 
@@ -124,7 +124,7 @@ public class HighwayObjectsController : MonoBehaviour
             {
                 if (plantsParent != null)
                 {
-                    GameObject.Find("Plants").gameObject.SetActive(false); ;
+                    GameObject.Find("Plants")?.SetActive(false);
                 }
             }
         }

@@ -21,4 +21,12 @@ public static class KeyValueAction
 
         return returnValue;
     }
+
+    /// <summary>
+    /// The same parameters, in the same order, as a List.
+    /// </summary>
+    public static List<IParameter> ToDynList(this IParameter[] parameters)
+    {
+        return new List<IParameter>(parameters);
+    }
 }

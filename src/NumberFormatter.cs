@@ -71,7 +71,7 @@ public static class NumberFormatter
 
             formatted = ',' + currentPrice + formatted;
 
-            price = (int)Math.Floor(price / (float)1000);
+            price = price / 1000;
         }
         formatted = price + formatted;
         return formatted;

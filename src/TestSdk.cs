@@ -420,6 +420,7 @@ public class TestSdk : MonoBehaviour
     }
     public void Sub_GetLeaderboardPoints()
     {
+        Singleton<VelroraKit>.Instance.GetLeaderBoardPoints(int.Parse(LeaderboardId.text), GetLeaderboardPointsCallback, 0, 10);
     }
     public void Sub_GetLocalProfileData()
     {
@@ -472,7 +473,7 @@ public class TestSdk : MonoBehaviour
             Debug.logger.Log("No package");
             return;
         }
-        throw new JsonException();
+        Singleton<VelroraKit>.Instance.VerifySubscribe(Pkg.Id, SubscribleVerifyCode.text, EmailOrPhone.text, VerifySubsctibeCallback);
     }
 
     public void Sub_CheckOffileSubsctibe()
@@ -635,9 +636,11 @@ public class TestSdk : MonoBehaviour
     }
     public void Sub_GetEvent()
     {
+        Singleton<VelroraKit>.Instance.GetEvent(int.Parse(GetEventId.text), GetEventCallback, false);
     }
     public void Sub_JoinToEvent()
     {
+        Singleton<VelroraKit>.Instance.JoinToEvent(int.Parse(JoinEventId.text), PurchaseEventCallback);
     }
 
     public void Sub_MatchTakePart()
@@ -750,6 +753,13 @@ public class TestSdk : MonoBehaviour
         }
     }
 
+    private void GetLeaderboardPointsCallback(bool status, LeaderBoardItemUserModel response, string error_message, int code)
+    {
+        Debug.logger.Log(status);
+        Debug.logger.Log(error_message);
+        Debug.logger.Log(response.MyRank + " | " + response.MyPoint);
+    }
+
     private void PostScoreCallback(bool status, PostScroreModel response, string error_message, int code)
     {
         Debug.logger.Log(status);
@@ -777,7 +787,7 @@ public class TestSdk : MonoBehaviour
         Debug.logger.Log(response);
     }
 
-    private void VerifySubsctibeCallback(bool status, string response, string error_message, int code)
+    private void VerifySubsctibeCallback(bool status, UserModel response, string error_message, int code)
     {
         Debug.logger.Log(status);
         Debug.logger.Log(error_message);
@@ -894,6 +904,13 @@ public class TestSdk : MonoBehaviour
     {
         Debug.logger.Log(status);
         Debug.logger.Log(response[0].CreatedAt);
+        Debug.logger.Log(error_message);
+    }
+
+    private void GetEventCallback(bool status, EventResponseClass response, string error_message, int code)
+    {
+        Debug.logger.Log(status);
+        Debug.logger.Log(response.Clubs.Count + " clubs | " + response.Matchs.Count + " matchs");
         Debug.logger.Log(error_message);
     }
     #endregion

@@ -1,5 +1,9 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Text;
+using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.Networking;
 namespace TordeLix
 {
     public class ApiRequest<T>
@@ -34,17 +38,53 @@ namespace TordeLix
             {
                 case Verb.POST:
                     {
+                        var request = new UnityWebRequest(url, "POST");
+                        request.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(parameters)));
+                        Singleton<RequestHelper>.Instance.StartCoroutine(Send(request, reqCallback));
                         break;
                     }
 
                 case Verb.GET:
                     {
+                        var request = new UnityWebRequest(BuildGetUrl(url, parameters), "GET");
+                        Singleton<RequestHelper>.Instance.StartCoroutine(Send(request, reqCallback));
                         break;
 
                     }
             }
-            // Logs the full target address, the core base URL followed by the relative url.
-            Debug.Log(Singleton<RequestHelper>.Instance.CoreBaseUrl + url);
+            // Logs the full target address: the builder's url already starts with its server's base.
+            Debug.Log(url);
+        }
+
+        /// <summary>
+        /// Answers with the server's Response envelope: a 2xx status is Success, anything else Error.
+        /// A request that got no HTTP answer is an Error with status 0.
+        /// </summary>
+        private IEnumerator Send(UnityWebRequest request, RequestCallback<T> reqCallback)
+        {
+            request.downloadHandler = new DownloadHandlerBuffer();
+            foreach (var header in extHeaders)
+                request.SetRequestHeader(header.Key, header.Value);
+            yield return request.SendWebRequest();
+            if (request.isNetworkError)
+            {
+                reqCallback.Error(request.error, 0);
+                yield break;
+            }
+            Response<T> response = null;
+            try
+            {
+                response = JsonConvert.DeserializeObject<Response<T>>(request.downloadHandler.text);
+            }
+            catch (JsonException)
+            {
+            }
+            if (response == null)
+                response = new Response<T> { status = (int)request.responseCode, message = request.error };
+            if (response.isSuccessfull())
+                reqCallback.Success(response.data, response.message, response.status);
+            else
+                reqCallback.Error(response.message, response.status);
         }
 
         /// <summary>

@@ -785,7 +785,7 @@ namespace TordeLix
             });
         }
 
-        public RequestClass<List<LeaderBoardModel>> GetLeaderBoards(VelroraGenericCallback<List<LeaderBoardModel>> callback, int Index, int Size, bool autoFire = true, bool forceRetry = true)
+        public RequestClass<List<LeaderBoardModel>> GetLeaderBoards(VelroraGenericCallback<List<LeaderBoardModel>> callback, int Index = 0, int Size = 10, bool autoFire = true, bool forceRetry = true)
         {
             var builder = new RequestBuilder(VelroraServer.Core);
             builder.AddUrlPart("LeaderBoard").AddUrlPart("GetLeaderBoardsByGamekey").AddParam("gamekey", GameID);
@@ -867,8 +867,7 @@ namespace TordeLix
 
         public bool SaveAsLocalCloudModel(object serializable)
         {
-            // The data is encrypted with the one-argument AES.Encrypt, while getLocalCloudData
-            // decrypts with GameID as a parameter.
+            // Encrypted with the one-argument AES.Encrypt; getLocalCloudData decrypts with the same key.
             PlayerPrefs.SetString(PREFS_CLOUD_DATA, AES.Encrypt(JsonConvert.SerializeObject(serializable)));
             return true;
         }
@@ -880,7 +879,7 @@ namespace TordeLix
                 return null;
             // An empty stored value is treated as "no data" and gives null rather than being
             // decrypted.
-            return AES.Decrypt(enryptedData, GameID.ToString(), null, null);
+            return AES.Decrypt(enryptedData);
         }
 
         public UserModel getLocalProfileData()
@@ -1240,7 +1239,7 @@ namespace TordeLix
             return builder.Build<EventResponseClass>(autoFire, forceRetry, callback);
         }
 
-        public RequestClass<List<EventResponseBase>> GetAllEvent(int pageIndex, int pageSize, VelroraGenericCallback<List<EventResponseBase>> callback, bool isForce, bool autoFire = true, bool forceRetry = true)
+        public RequestClass<List<EventResponseBase>> GetAllEvent(int pageIndex, int pageSize, VelroraGenericCallback<List<EventResponseBase>> callback, bool isForce = false, bool autoFire = true, bool forceRetry = true)
         {
             var builder = new RequestBuilder(VelroraServer.Core);
             builder.Method(Verb.GET).AddUrlPart("event").AddUrlPart("get")

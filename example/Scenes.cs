@@ -1,0 +1,58 @@
+// The scenes of the build, made in code: the objects and inspector values each scene's scripts look up or use.
+using System.Reflection;
+using TordeLix;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    /// <summary>The backend the SDK talks to; RequestHelper is pointed at it after its Awake.</summary>
+    public static string ServerUrl;
+
+    public static void RegisterAll()
+    {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => PointSdkAtServer();
+        SceneRegistry.Register(0, "Start", BuildStart);
+        SceneRegistry.Register(4, "TestSdk", BuildTestSdk);
+    }
+
+    static void PointSdkAtServer()
+    {
+        var helper = Object.FindObjectOfType<RequestHelper>();
+        if (helper == null || ServerUrl == null) return;
+        helper.FireyULR = ServerUrl;
+        helper.PanelUrl = ServerUrl;
+        helper.CoreBaseUrl = ServerUrl + "api/standalone/";
+    }
+
+    /// <summary>The SDK's singletons, kept across scene loads as the game's first scene has them.</summary>
+    static void BuildStart()
+    {
+        if (Object.FindObjectOfType<VelroraKit>() != null) return;
+        var sdk = new GameObject("VelroraSDK");
+        sdk.AddComponent<VelroraKit>().GameID = 1;
+        sdk.AddComponent<RequestHelper>();
+        sdk.AddComponent<ParameterHelper>();
+        Object.DontDestroyOnLoad(sdk);
+    }
+
+    /// <summary>The SDK test screen: every InputField, Toggle and panel it names, as children of TestSdk.</summary>
+    static void BuildTestSdk()
+    {
+        BuildStart();
+        var root = new GameObject("TestSdk");
+        var screen = root.AddComponent<TestSdk>();
+        foreach (var field in typeof(TestSdk).GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            if (field.FieldType != typeof(InputField) && field.FieldType != typeof(Toggle) && field.FieldType != typeof(GameObject)) continue;
+            var child = new GameObject(field.Name);
+            child.transform.SetParent(root.transform);
+            if (field.FieldType == typeof(GameObject))
+            {
+                child.SetActive(false);
+                field.SetValue(screen, child);
+            }
+            else field.SetValue(screen, child.AddComponent(field.FieldType));
+        }
+    }
+}

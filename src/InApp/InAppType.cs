@@ -1,0 +1,9 @@
+namespace InApp
+{
+    /// <summary>
+    /// The kind of an in-app attribute (TemplateAttribute.Type).
+    /// </summary>
+    public enum InAppType
+    {
+    }
+}

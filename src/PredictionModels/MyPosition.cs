@@ -1,0 +1,9 @@
+namespace PredictionModels
+{
+    /// <summary>
+    /// The player's own place on a prediction leaderboard.
+    /// </summary>
+    public class MyPosition
+    {
+    }
+}

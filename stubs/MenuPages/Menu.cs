@@ -1,0 +1,52 @@
+// Stand-in for the menu-page base classes the game's NGUI menus use (that plug-in is not available here):
+// a page is its GameObject; Show and Hide activate and deactivate it; Instance is the page of type T.
+using UnityEngine;
+
+public abstract class Menu<T> : MonoBehaviour where T : Menu<T>
+{
+    static T instance;
+
+    /// <summary>
+    /// The page of type T: the one that last woke, or else the first found in the scene, inactive ones
+    /// included (a page that starts hidden never wakes until it is first shown).
+    /// </summary>
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null) instance = FindPage();
+            return instance;
+        }
+    }
+
+    static T FindPage()
+    {
+        foreach (var root in Engine.Roots())
+        {
+            var page = root.GetComponentInChildren<T>(true);
+            if (page != null) return page;
+        }
+        return null;
+    }
+
+    public static void Show() { SetShown(true); }
+    public static void Hide() { SetShown(false); }
+
+    static void SetShown(bool shown)
+    {
+        var page = Instance;
+        if (page == null) { Debug.LogError("No " + typeof(T).Name + " page in the scene to " + (shown ? "show" : "hide") + "."); return; }
+        page.gameObject.SetActive(shown);
+    }
+
+    /// <summary>The device's back: hides this page unless the page says otherwise.</summary>
+    public virtual void OnBackPressed() { Hide(); }
+
+    // Taken before the page's own Awake (which a page may declare without hiding this).
+    internal override void EngineAwake() { instance = (T)this; }
+}
+
+/// <summary>An NGUI menu page: a Menu whose page is its GameObject.</summary>
+public abstract class NGUISimpleMenuPage<T> : Menu<T> where T : Menu<T>
+{
+}
