@@ -37,7 +37,7 @@ public class FeulMeter : MonoBehaviour
         }
     }
     
-    public static void ShowFeul (float feul, float min, float max)
+    public static void ShowFeul (float feul, float min = 0, float max = 100)
     {
         // Maps feul in min..max onto 40 to -55 degrees. InverseLerp clamps, so out-of-range fuel
         // pins the needle to an end. Halfway gives -7.5.

@@ -45,7 +45,9 @@ namespace UnityEngine
         public bool enabled { get { return enabledRaw; } set { enabledRaw = value; } }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
-    public class WheelCollider : Collider { public float radius = 0.5f; }
+    public class Collider2D : Behaviour { }
+    public class BoxCollider2D : Collider2D { }
+    public class WheelCollider : Collider { public float radius = 0.5f; public float suspensionDistance = 0.1f; }
     public class BoxCollider : Collider { public Vector3 center; public Vector3 size = Vector3.one; }
     public class SphereCollider : Collider { public float radius = 0.5f; }
     public class MeshCollider : Collider { }

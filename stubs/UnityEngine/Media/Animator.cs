@@ -67,6 +67,9 @@ namespace UnityEngine
         public bool GetBool(string name) { return flags.TryGetValue(name, out var v) && v; }
         public void SetTrigger(string name) { flags[name] = true; }
         public void ResetTrigger(string name) { flags[name] = false; }
+        readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+        public void SetInteger(string name, int value) { integers[name] = value; }
+        public int GetInteger(string name) { return integers.TryGetValue(name, out var v) ? v : 0; }
 
         public void Play(string stateName)
         {

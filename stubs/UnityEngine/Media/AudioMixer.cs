@@ -12,6 +12,10 @@ namespace UnityEngine.Audio
         /// <summary>The snapshot last transitioned to, and the time the transition was given (not Unity members).</summary>
         public AudioMixerSnapshot currentSnapshot { get; internal set; }
         public float transitionTime { get; internal set; }
+
+        readonly System.Collections.Generic.Dictionary<string, float> parameters = new System.Collections.Generic.Dictionary<string, float>();
+        public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
+        public bool GetFloat(string name, out float value) { return parameters.TryGetValue(name, out value); }
     }
 
     public class AudioMixerSnapshot : Object

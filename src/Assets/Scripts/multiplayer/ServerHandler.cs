@@ -143,6 +143,14 @@ public class ServerHandler : Photon.PunBehaviour
         startByBot
     }
 
+    /// <summary>
+    /// Requests to the room server: HANDLE_RANKING asks it to rank the player; it answers with rank.
+    /// </summary>
+    public static class CUSTOM_EVENT
+    {
+        public const byte HANDLE_RANKING = (byte)action.rank;
+    }
+
     private void Awake()
     {
         Time.timeScale = 1;
@@ -167,7 +175,7 @@ public class ServerHandler : Photon.PunBehaviour
         StartCoroutine(roomTimer(1));
     }
 
-    public void raiseToServer(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
+    public void raiseToServer(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options = null)
     {
         PhotonNetwork.RaiseEvent(eventCode, eventContent, sendReliable, options);
     }

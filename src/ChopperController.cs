@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The helicopter over the highway.
+/// </summary>
+public class ChopperController : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The sign-up page.
+/// </summary>
+public class RegisterPanel : NGUISimpleMenuPage<RegisterPanel>
+{
+}
