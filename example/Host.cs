@@ -90,6 +90,11 @@ public class Host
                 var speed = float.Parse(a[2], CultureInfo.InvariantCulture);
                 Engine.Message(Find(a[0]), "OnCollisionEnter", new Collision(ColliderOf(Find(a[1])), new Vector3(0f, 0f, speed)));
                 break;
+            case "event":
+                Need(a, 1, "event CODE JSON");
+                if (PhotonNetwork.OnEventCall == null) throw new HostError("nothing listens to room events");
+                PhotonNetwork.OnEventCall(byte.Parse(a[0]), a.Count > 1 ? string.Join(" ", a.Skip(1)) : null, 0);
+                break;
             case "new":
                 {
                     Need(a, 1, "new PATH");

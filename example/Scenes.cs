@@ -4,7 +4,7 @@ using TordeLix;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>The backend the SDK talks to; RequestHelper is pointed at it after its Awake.</summary>
     public static string ServerUrl;
@@ -14,7 +14,12 @@ public static class Scenes
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => PointSdkAtServer();
         SceneRegistry.Register(0, "Start", BuildStart);
         SceneRegistry.Register(4, "TestSdk", BuildTestSdk);
+        RegisterMenuScenes();
+        RegisterHighwayScene();
     }
+
+    static partial void RegisterMenuScenes();
+    static partial void RegisterHighwayScene();
 
     static void PointSdkAtServer()
     {
@@ -25,8 +30,14 @@ public static class Scenes
         helper.CoreBaseUrl = ServerUrl + "api/standalone/";
     }
 
-    /// <summary>The SDK's singletons, kept across scene loads as the game's first scene has them.</summary>
+    /// <summary>The version check, and the SDK's singletons, kept across scene loads as the game's first scene has them.</summary>
     static void BuildStart()
+    {
+        new GameObject("CheckVersion").AddComponent<CheckVersion>();
+        BuildSdk();
+    }
+
+    static void BuildSdk()
     {
         if (Object.FindObjectOfType<VelroraKit>() != null) return;
         var sdk = new GameObject("VelroraSDK");
@@ -39,7 +50,7 @@ public static class Scenes
     /// <summary>The SDK test screen: every InputField, Toggle and panel it names, as children of TestSdk.</summary>
     static void BuildTestSdk()
     {
-        BuildStart();
+        BuildSdk();
         var root = new GameObject("TestSdk");
         var screen = root.AddComponent<TestSdk>();
         foreach (var field in typeof(TestSdk).GetFields(BindingFlags.Instance | BindingFlags.Public))
