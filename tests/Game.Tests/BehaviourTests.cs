@@ -7,16 +7,6 @@ using Xunit;
 
 public class BehaviourTests : GameTest
 {
-    static List<string> LogsOf(Action act)
-    {
-        var logs = new List<string>();
-        Action<LogType, string> onLog = (type, text) => logs.Add(text);
-        Debug.Logged += onLog;
-        try { act(); }
-        finally { Debug.Logged -= onLog; }
-        return logs;
-    }
-
     static GameObject[] Roots(string name) { return Engine.Roots().Where(r => r.name == name).ToArray(); }
 
     static void AssertNear(Vector3 expected, Vector3 actual, int precision = 3)

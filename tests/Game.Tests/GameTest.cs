@@ -1,6 +1,7 @@
 // Base of the tests: a fresh player (no objects, time 0) with its own PlayerPrefs folder, and the example's
 // host to place and wire components the way the start does.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,17 @@ public abstract class GameTest : IDisposable
     }
 
     protected static GameObject Obj(string path) { return Host.FindAny(path); }
+
+    /// <summary>The lines Debug logs while the action runs.</summary>
+    protected static List<string> LogsOf(Action act)
+    {
+        var logs = new List<string>();
+        Action<LogType, string> onLog = (type, text) => logs.Add(text);
+        Debug.Logged += onLog;
+        try { act(); }
+        finally { Debug.Logged -= onLog; }
+        return logs;
+    }
 
     public void Dispose()
     {

@@ -7,16 +7,6 @@ using Xunit;
 
 public class LibraryTests : GameTest
 {
-    static List<string> LogsOf(Action act)
-    {
-        var logs = new List<string>();
-        Action<LogType, string> onLog = (type, text) => logs.Add(text);
-        Debug.Logged += onLog;
-        try { act(); }
-        finally { Debug.Logged -= onLog; }
-        return logs;
-    }
-
     [Fact]
     public void NumberFormatter_ShowsFullNumbersBelowTenThousandThenKAndM()
     {
