@@ -6,6 +6,14 @@ public class VideoActionController : MonoBehaviour
     public GameObject charger;
     void Awake()
     {
+        // Joined here, before the network's Init in its Start hands the reward listener to the SDK.
+        TapsellNetwork network = GameToolkit.Singleton<TapsellNetwork>.Instance;
+        network.onNoAdAvailableAction = NoAd;
+        network.onErrorAction = OnError;
+        network.onNoNetworkAction = NoNetwork;
+        foreach (var unit in network.advertisingUnits)
+            if (unit is TapsellNetwork.TapsellRewardBasedAdsUnit reward) reward.onAdShowFinishedAction = OnFinishedAd;
+
         // With operator "mtn" this object is hidden, and on scene 1 the object named Charge is
         // hidden too.
         if (PrefsManager.lastOperator == "mtn")
