@@ -132,6 +132,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            registry.Clear();
+            loaded = null;
             pending = null;
             pendingOp = null;
             asyncOps.Clear();
