@@ -28,6 +28,7 @@ public class EventMatchClass : EventMatchBaseClass
 
     public override void GetDefaultTextureBanner(EncodedBanner banner)
     {
-        banner.sprite = Resources.Load<Sprite>("Events/" + banner.defaultImage.ToString() + "ActiveBanner");
+        string state = banner.type == EventImageType.MatchDeActive ? "DeActiveBanner" : "ActiveBanner";
+        banner.sprite = Resources.Load<Sprite>("Events/" + banner.defaultImage.ToString() + state);
     }
 }

@@ -122,7 +122,8 @@ public class EventResponseBase : EventMatchBaseClass
             }
         }
 
-        if (banner.sprite == null)
+        // A 2x2 texture is the placeholder of a banner whose image was not loaded.
+        if (banner.sprite == null || (banner.sprite.texture.width == 2 && banner.sprite.texture.height == 2))
         {
             switch (banner.type)
             {

@@ -98,7 +98,7 @@ public abstract class IParameter
             }
 
             // Operation is not passed here, so assoc lists are always sent as Replace.
-            array[0].SetUpdateValue(tempList);
+            array[0].SetUpdateValue(tempList, ParameterOperationEnum.Replace, eventId);
 
             return array;
         }
@@ -112,7 +112,7 @@ public abstract class IParameter
                 array[i] = new Parameter<int>($"{Parameter}_{id_Value[i].Key}", IsJson);
                 array[i].SetEventId(eventId);
                 array[i].ParentParameter = this;
-                array[i].SetUpdateValue(id_Value[i].Value, operation);
+                array[i].SetUpdateValue(id_Value[i].Value, operation, eventId);
             }
 
             return array;

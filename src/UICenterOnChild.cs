@@ -258,6 +258,7 @@ public class UICenterOnChild : UICenterOnChildBase
                                     // Past the first page, wrapped content goes round to the last
                                     // child, and unwrapped content stays on the first.
                                     closest = GetComponent<UIWrapContent>() != null ? childList[childList.Count - 1] : childList[0];
+                                    closestIndex = childList.IndexOf(closest);
                                 }
                             }
                             else

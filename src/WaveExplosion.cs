@@ -3,8 +3,10 @@ using UnityEngine;
 
 /// <summary>
 /// The nuclear wave. While it moves it closes on the car, offline the player's and online the last
-/// player's, at that car's speed plus speedDiff (m/s), starting startBehind metres behind it.
-/// Reaching the player's own car is the nuclear blast: GameOver(Explosion).
+/// player's: it starts startBehind metres behind that car and runs at the level's speed plus speedDiff
+/// (km/h), so a car at the level's speed is caught and a boosted one gets away. It blasts when it reaches
+/// the car or when its animator is put in the blast state (status 5); a blast on the player's own car
+/// ends the run, GameOver(Explosion). TurnOffWave calls it back.
 /// </summary>
 public class WaveExplosion : MonoBehaviour
 {
@@ -15,8 +17,9 @@ public class WaveExplosion : MonoBehaviour
 	public Animator alarmLightAnim;
 	public Animator anim;
 	public int lastPlayerId;
-	public float startBehind = 100f;
+	public float startBehind = 30f;
 	private bool moving;
+	private bool blasted;
 
 	void Awake()
 	{
@@ -32,10 +35,16 @@ public class WaveExplosion : MonoBehaviour
 		return car;
 	}
 
+	float LevelSpeed()
+	{
+		OBDAVIO_GameplayHandler handler = OBDAVIO_GameplayHandler.Instance;
+		return handler.levelSpeed[Mathf.Min(handler.gameLevel, handler.levelSpeed.Length - 1)];
+	}
+
 	void Update()
 	{
-		GameObject target = Target();
-		if (!isWaveMoving || target == null)
+		GameObject target = isWaveMoving && !blasted ? Target() : null;
+		if (target == null)
 		{
 			moving = false;
 			return;
@@ -45,16 +54,19 @@ public class WaveExplosion : MonoBehaviour
 		{
 			moving = true;
 			position.z = target.transform.position.z - startBehind;
+			anim.SetInteger("status", 1);
 		}
-		Rigidbody body = target.GetComponent<Rigidbody>();
-		position.z += ((body != null ? body.velocity.z : 0f) + speedDiff) * Time.deltaTime;
+		position.z += (LevelSpeed() + speedDiff) / 3.6f * Time.deltaTime;
 		transform.position = position;
-		if (position.z < target.transform.position.z)
-			return;
-		isWaveMoving = false;
+		if (position.z >= target.transform.position.z || anim.GetInteger("status") == 5)
+			Blast(target);
+	}
+
+	void Blast(GameObject target)
+	{
+		blasted = true;
 		anim.SetInteger("status", 5);
-		bool ownCar = !ServerHandler.instance.multiplayer || target.name == ServerHandler.instance.carName;
-		if (ownCar)
+		if (!ServerHandler.instance.multiplayer || target.name == ServerHandler.instance.carName)
 			OBDAVIO_GameplayHandler.Instance.GameOver(OBDAVIO_GameplayHandler.GameOverState.Explosion);
 	}
 
@@ -64,6 +76,7 @@ public class WaveExplosion : MonoBehaviour
 	public IEnumerator TurnOffWave()
 	{
 		isWaveMoving = false;
+		blasted = false;
 		anim.SetInteger("status", 0);
 		yield return new WaitForSeconds(1f);
 		alarmLights.SetActive(false);

@@ -42,7 +42,7 @@ public abstract class GameTest : IDisposable
         return logs;
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Engine.Reset();
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
