@@ -60,6 +60,11 @@ public class GameChargeTimer : MonoBehaviour
             // Ticks are kept as a string because PlayerPrefs has no 64-bit type.
             lastChestOpen = UInt64.Parse(PlayerPrefs.GetString("LastChestOpen"));
         }
+        else
+        {
+            // No refill time known yet: the clock starts now.
+            lastChestOpen = (ulong)System.DateTime.Now.Ticks;
+        }
         // A saved remaining wait resumes only while charges are missing; a full meter starts a
         // fresh round.
         if (PlayerPrefs.HasKey("TimeToChest") && PrefsManager.leftgames < 6)
@@ -71,7 +76,7 @@ public class GameChargeTimer : MonoBehaviour
             timeToWait = roundTime;
         }
         // Credits charges earned while the app was closed.
-        if (!IsChestReady())
+        if (!IsChestReady() && PrefsManager.leftgames < 6)
         {
             chargeIsFull = false;
         }
@@ -245,6 +250,12 @@ public class GameChargeTimer : MonoBehaviour
     {
         if (PrefsManager.lastOperator != "mtn" && PrefsManager.leftgames < 6)
         {
+            if (chargeIsFull)
+            {
+                // The first charge of a full meter was spent: the refill clock starts.
+                FirstRun();
+                setChargeQuantity();
+            }
             if (IsChestReady())  	//if he has full charge skip this method
             {
                 chargeIsFull = true;

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The menu's shared state: whether the race is online, whether the menu was opened afresh, and
-/// whether a dialog is open.
+/// The menu's shared state: whether the race is online (a menu opens offline), whether the menu
+/// was opened afresh, and whether a dialog is open.
 /// </summary>
 public class MainMenuController : MonoBehaviour
 {
@@ -14,6 +14,7 @@ public class MainMenuController : MonoBehaviour
     void Awake()
     {
         newMenu = true;
+        isOnline = false;
     }
 
     /// <summary>

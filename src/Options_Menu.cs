@@ -1,6 +1,6 @@
 /// <summary>
 /// The options page. controls and music tell that Controls_Panel or Music_Panel is open; their
-/// back clears the flag.
+/// back clears the flag. Back closes an open panel first, else returns to the main menu page.
 /// </summary>
 public class Options_Menu : NGUISimpleMenuPage<Options_Menu>
 {
@@ -17,5 +17,18 @@ public class Options_Menu : NGUISimpleMenuPage<Options_Menu>
     {
         music = true;
         Music_Panel.Show();
+    }
+
+    public override void OnBackPressed()
+    {
+        if (controls)
+            Controls_Panel.Instance.OnBackPressed();
+        else if (music)
+            Music_Panel.Instance.OnBackPressed();
+        else
+        {
+            Hide();
+            MainMenuScript.Show();
+        }
     }
 }

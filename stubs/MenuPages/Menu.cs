@@ -1,5 +1,6 @@
 // Stand-in for the menu-page base classes the game's NGUI menus use (that plug-in is not available here):
-// a page is its GameObject; Show and Hide activate and deactivate it; Instance is the page of type T.
+// a page is its GameObject; Show and Hide activate and deactivate it (a page with a TweenAlpha fades in, or fades
+// out before it goes inactive); Instance is the page of type T.
 using UnityEngine;
 
 public abstract class Menu<T> : MonoBehaviour where T : Menu<T>
@@ -36,7 +37,19 @@ public abstract class Menu<T> : MonoBehaviour where T : Menu<T>
     {
         var page = Instance;
         if (page == null) { Debug.LogError("No " + typeof(T).Name + " page in the scene to " + (shown ? "show" : "hide") + "."); return; }
-        page.gameObject.SetActive(shown);
+        var fade = page.GetComponent<TweenAlpha>();
+        if (fade == null || (!shown && !page.gameObject.activeInHierarchy)) { page.gameObject.SetActive(shown); return; }
+        if (shown) page.gameObject.SetActive(true);
+        if (shown) fade.PlayForward(); else fade.PlayReverse();
+        fade.ResetToBeginning();
+        if (!shown) page.StartCoroutine(DeactivateWhenFaded(fade));
+    }
+
+    // A page with a TweenAlpha stays up while it fades out, then goes inactive unless it was shown again.
+    static System.Collections.IEnumerator DeactivateWhenFaded(TweenAlpha fade)
+    {
+        while (fade.enabled) yield return null;
+        if (fade.tweenFactor <= 0f) fade.gameObject.SetActive(false);
     }
 
     /// <summary>The device's back: hides this page unless the page says otherwise.</summary>

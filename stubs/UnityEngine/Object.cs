@@ -25,7 +25,7 @@ namespace UnityEngine
         public override int GetHashCode() { return instanceId; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && !IsAlive(this); }
 
-        internal static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
+        internal static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed && !(o is Component c && c.gameObject is null); }
 
         public static bool operator ==(Object a, Object b)
         {
