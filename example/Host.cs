@@ -271,6 +271,7 @@ public class Host
     static IEnumerable<string> Members(Component c)
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        var shown = new HashSet<string>();
         for (var t = c.GetType(); t != null && !engineBases.Contains(t); t = t.BaseType)
         {
             bool engineType = t.Assembly == typeof(Object).Assembly;
@@ -285,7 +286,7 @@ public class Host
             if (!engineType) continue;
             foreach (var p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
-                if (!p.CanRead || p.GetIndexParameters().Length > 0) continue;
+                if (!p.CanRead || p.GetIndexParameters().Length > 0 || !shown.Add(p.Name)) continue;
                 object v;
                 try { v = p.GetValue(c); } catch { continue; }
                 yield return p.Name + " = " + Format(v);
