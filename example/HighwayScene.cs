@@ -326,9 +326,10 @@ public static partial class Scenes
             handler.gameoverLoop = new AudioMixerSnapshot(handler.musics, "GameoverLoop");
             handler.normalEffects = new AudioMixerSnapshot(handler.effects, "Normal");
 
+            AddAds(canvas.transform);
             BuildOnlineParts(canvas, server);
             if (server.Online_Panel == null) server.Online_Panel = Obj("Online_Panel", canvas.transform, false);
-            if (server.line == null) server.line = Obj("LineRanking", canvas.transform, false);
+            if (server.line == null) server.line = Obj("line", canvas.transform, false);
         }
     }
 }

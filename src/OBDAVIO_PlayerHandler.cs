@@ -641,8 +641,8 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 
 	private void OnDisable()
 	{
-		// The total is read as an int and written back as a float under the same key.
-		int @int = PlayerPrefs.GetInt("PlayerCoins");
+		// Adds this run's coins to the total kept as a float.
+		float @int = PlayerPrefs.GetFloat("PlayerCoins");
 		PlayerPrefs.SetFloat("PlayerCoins", @int + totalCoins);
 	}
 
@@ -776,7 +776,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			{
 				Health = 6;
 				damageSmoke2.SetActive(false);
-				damageSmoke2.GetComponentInChildren<ParticleSystem>().Play(false);
+				damageSmoke2.GetComponentInChildren<ParticleSystem>(true).Play(false);
 				repairCar = false;
 				repairBoost = 0;
 			}
@@ -869,7 +869,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 		if (Health < 3)
 		{
 			damageSmoke1.SetActive(false);
-			damageSmoke1.GetComponentInChildren<ParticleSystem>().Play(false);
+			damageSmoke1.GetComponentInChildren<ParticleSystem>(true).Play(false);
 			damageSmoke2.SetActive(true);
 			damageSmoke2.GetComponentInChildren<ParticleSystem>().Play();
 			if (Health == 2)

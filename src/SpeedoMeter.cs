@@ -74,7 +74,7 @@ public class SpeedoMeter : MonoBehaviour
     }
 
     /// <summary>
-    /// Lamp n is on only while speed is in [20n, 20n + 20). So at most one lamp is lit and all are
+    /// Lamp n is on only while speed is in [20n + 20, 20n + 40). So at most one lamp is lit and all are
     /// off below 20. At 95, only lamps[3] plays its On animation. Every lamp is told to play On or
     /// Off every frame.
     /// </summary>
