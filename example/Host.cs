@@ -7,6 +7,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -93,7 +95,7 @@ public class Host
             case "event":
                 Need(a, 1, "event CODE JSON");
                 if (PhotonNetwork.OnEventCall == null) throw new HostError("nothing listens to room events");
-                PhotonNetwork.OnEventCall(byte.Parse(a[0]), a.Count > 1 ? string.Join(" ", a.Skip(1)) : null, 0);
+                PhotonNetwork.OnEventCall(byte.Parse(a[0]), a.Count > 1 ? EventContent(string.Join(" ", a.Skip(1))) : null, 0);
                 break;
             case "new":
                 {
@@ -126,6 +128,16 @@ public class Host
             case "quit": Quit = true; break;
             default: throw new HostError("unknown command: " + cmd);
         }
+    }
+
+    /// <summary>What the room server sends: a number as an int, a list of numbers as an int[], anything else as its JSON text.</summary>
+    static object EventContent(string json)
+    {
+        JToken token;
+        try { token = JToken.Parse(json); } catch (JsonException) { return json; }
+        if (token.Type == JTokenType.Integer) return token.ToObject<int>();
+        if (token is JArray list && list.Count > 0 && list.All(t => t.Type == JTokenType.Integer)) return list.ToObject<int[]>();
+        return json;
     }
 
     // ---- lookup ----

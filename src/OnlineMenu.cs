@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The online lobby: OnlinePlayers lists the room's players, one label each; setMyData shows the
-/// local player's card.
+/// The online lobby: OnlinePlayers lists the room's players, one label each, and from ten seconds
+/// left a lone player sees the bot as the opponent; setMyData shows the local player's card.
 /// </summary>
 public class OnlineMenu : MonoBehaviour
 {
@@ -20,9 +20,11 @@ public class OnlineMenu : MonoBehaviour
 
 	public void OnlinePlayers()
 	{
-		var players = ServerHandler.instance.players;
+		var server = ServerHandler.instance;
+		var players = server.players;
+		bool bot = players.Count == 1 && server.timerQuantity <= 10;
 		for (int i = 0; i < playerLabels.Length; i++)
-			playerLabels[i].text = i < players.Count ? players[i].name : "";
+			playerLabels[i].text = i < players.Count ? players[i].name : bot && i == players.Count ? server.botName : "";
 	}
 
 	public void setMyData(player me)

@@ -62,8 +62,8 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // GameObject.Find returns only active objects, so each of these three must be active when
-        // Awake runs or the SetActive call throws.
+        // GameObject.Find returns only active objects, so both of these must be active when Awake
+        // runs or the SetActive call throws.
         disableSounds();
         if (ServerHandler.instance.multiplayer)
         {
@@ -82,14 +82,11 @@ public class ResultPageManager : MonoBehaviour
     {
         GameObject.Find("MatchMakingMusic").SetActive(false);
         GameObject.Find("Audio Sources").SetActive(false);
-        GameObject.Find("ResultPageMusic").SetActive(false);
 
     }
 
     void OnEnable()
     {
-        // The screen re-enables its own ResultPageMusic source through resultPageMusic.Play below,
-        // after disableSounds turned the object off.
         OBDAVIO_GameplayHandler.Instance.stopWave();
         if (!ServerHandler.instance.botMode)
         {
@@ -101,9 +98,6 @@ public class ResultPageManager : MonoBehaviour
                 Init();
                 SaveUserData();
             }
-            // players() calls ScoreCalc, Init and SaveUserData again. Each Init call adds the
-            // run's distance and score to the stored totals, and each SaveUserData call adds the
-            // score to the profile total and posts it.
             players(activePlayer(), defeatedPlayer());
             SetLevelItems();
             slider.GetComponent<showLevel>().SetLevel();
@@ -178,12 +172,6 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     public void ResetResult()
     {
-        if (ServerHandler.instance.multiplayer)
-        {
-            ScoreCalc();
-            Init();
-            SaveUserData();
-        }
         removePlayers();
         players(activePlayer(), defeatedPlayer());
     }
@@ -338,9 +326,6 @@ public class ResultPageManager : MonoBehaviour
 
     void players(List<gameOver> activePlayer, List<gameOver> defeatedPlayer)
     {
-        ScoreCalc();
-        Init();
-        SaveUserData();
         // A single remaining player is the survivor. Defeated players then fill slots from 1
         // upward. Otherwise the active players take the first slots and createDefeatedPlayer picks
         // the offset.

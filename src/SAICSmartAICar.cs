@@ -1,16 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// The bot's car: it drives forward at `speed` km/h; result is the result page shown when the bot
-/// race ends.
+/// The bot car's driver part: speed is how fast the car moves (km/h), measured over each physics
+/// step; result is the result page shown when the bot race ends.
 /// </summary>
 public class SAICSmartAICar : MonoBehaviour
 {
-	public float speed = 120f;
+	public float speed;
 	public GameObject result;
+	private Vector3 lastPosition;
+	private bool measuring;
 
-	void Update()
+	void FixedUpdate()
 	{
-		transform.position += transform.forward * (speed / 3.6f * Time.deltaTime);
+		if (measuring)
+			speed = Vector3.Distance(lastPosition, transform.position) / Time.fixedDeltaTime * 3.6f;
+		lastPosition = transform.position;
+		measuring = true;
 	}
 }

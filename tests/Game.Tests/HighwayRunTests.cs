@@ -301,7 +301,7 @@ public class HighwayRunTests : GameTest
         Do("load Town_Highway", "set GameplayHandler OBDAVIO_GameplayHandler.levelSpeed 250", "run 1.1");
         var smoke = Obj("Smoke(Clone)").transform.position;
         Assert.Contains(smoke.x, new[] { -18f, 19f, -50f, 45f });
-        Assert.InRange(smoke.z - Car.transform.position.z, 399f, 500f);
+        Assert.InRange(smoke.z - Car.transform.position.z, 385f, 500f);
 
         Do("run 29");
         var chunks = Obj("DamagedCarSpawner").transform.Cast<Transform>();

@@ -595,6 +595,8 @@ public class ServerHandler : Photon.PunBehaviour
     }
     private void removeAPointOnRadar()
     {
+        if (savedPosRadar.Count == 0)
+            return;
         radar.Add(savedPosRadar[savedPosRadar.Count - 1]);
         savedPosRadar.RemoveAt(savedPosRadar.Count - 1);
         Destroy(GameObject.Find("pointsRadar").transform.GetChild(GameObject.Find("pointsRadar").transform.childCount - 1).gameObject);
