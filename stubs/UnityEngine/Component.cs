@@ -14,6 +14,7 @@ namespace UnityEngine
         internal void Attach(GameObject go) { owner = go; }
         // Hooks for the engine's own stand-in components (audio, physics, animation); scripts use the named methods.
         internal virtual void EngineAwake() { }
+        internal virtual void EngineEnabled(bool on) { }
         internal virtual void EngineFrame(float deltaTime) { }
         internal virtual void EngineFixedStep(float step) { }
         internal virtual void ResetForClone(GameObject go)

@@ -112,8 +112,8 @@ namespace UnityEngine
                     if (c is MonoBehaviour) CallLifecycle(c, "Awake");
                 }
                 bool on = active && (!(c is Behaviour b) || b.enabled) && c.awoken;
-                if (on && !c.enabledCalled) { c.enabledCalled = true; CallLifecycle(c, "OnEnable"); }
-                else if (!on && c.enabledCalled) { c.enabledCalled = false; CallLifecycle(c, "OnDisable"); }
+                if (on && !c.enabledCalled) { c.enabledCalled = true; c.EngineEnabled(true); CallLifecycle(c, "OnEnable"); }
+                else if (!on && c.enabledCalled) { c.enabledCalled = false; c.EngineEnabled(false); CallLifecycle(c, "OnDisable"); }
                 if (!active && c is MonoBehaviour mb) StopAll(mb);
             }
             foreach (var child in go.transform.ChildrenRaw.ToArray()) Refresh(child.gameObject);
@@ -357,7 +357,7 @@ namespace UnityEngine
         static void DestroyComponent(Component c)
         {
             if (c.destroyed) return;
-            if (c.enabledCalled) { c.enabledCalled = false; CallLifecycle(c, "OnDisable"); }
+            if (c.enabledCalled) { c.enabledCalled = false; c.EngineEnabled(false); CallLifecycle(c, "OnDisable"); }
             if (c.awoken && c is MonoBehaviour) CallLifecycle(c, "OnDestroy");
             if (c is MonoBehaviour mb) { StopAll(mb); mb.invokes.Clear(); }
             c.destroyed = true;

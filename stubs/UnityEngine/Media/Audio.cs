@@ -35,7 +35,6 @@ namespace UnityEngine
         float volumeRaw = 1f, position, oneShotLeft;
         bool playing;
         int startFrame = -1;
-        ActiveTracker seen;
 
         public AudioClip clip { get; set; }
         public float volume { get { return volumeRaw; } set { volumeRaw = Mathf.Clamp01(value); } }
@@ -51,7 +50,7 @@ namespace UnityEngine
         {
             get
             {
-                if ((playing || oneShotLeft > 0f) && (!isActiveAndEnabled || seen.Missed)) Halt();
+                if ((playing || oneShotLeft > 0f) && !isActiveAndEnabled) Halt();
                 return playing || oneShotLeft > 0f;
             }
         }
@@ -75,23 +74,20 @@ namespace UnityEngine
         bool Audible()
         {
             if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return false; }
-            seen.Mark();
             startFrame = Time.frameCount;
             return true;
         }
 
         void Halt() { playing = false; position = 0f; oneShotLeft = 0f; }
 
-        internal override void EngineAwake()
+        internal override void EngineEnabled(bool on)
         {
-            seen.Mark();
-            if (playOnAwake && enabled && clip != null) Play();
+            if (!on) Halt();
+            else if (playOnAwake && clip != null && !playing) Play();
         }
 
         internal override void EngineFrame(float deltaTime)
         {
-            if (!enabled) { Halt(); return; }
-            if (seen.Returned()) { Halt(); if (playOnAwake && clip != null) Play(); return; }
             if (startFrame == Time.frameCount || AudioListener.pause) return;
             float step = Time.unscaledDeltaTime * Math.Abs(pitch);
             oneShotLeft = Math.Max(0f, oneShotLeft - step);
@@ -107,7 +103,6 @@ namespace UnityEngine
         {
             base.ResetForClone(go);
             Halt();
-            seen = default(ActiveTracker);
             startFrame = -1;
         }
     }

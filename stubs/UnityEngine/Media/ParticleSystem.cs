@@ -6,7 +6,6 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         bool playing;
-        ActiveTracker seen;
 
         /// <summary>Play when the object becomes active (Unity keeps it in the main module).</summary>
         public bool playOnAwake { get; set; } = true;
@@ -15,7 +14,7 @@ namespace UnityEngine
         {
             get
             {
-                if (playing && (!gameObject.activeInHierarchy || seen.Missed)) playing = false;
+                if (playing && !gameObject.activeInHierarchy) playing = false;
                 return playing;
             }
         }
@@ -25,28 +24,18 @@ namespace UnityEngine
         public void Play(bool withChildren = true)
         {
             foreach (var ps in Systems(withChildren))
-                if (ps.gameObject.activeInHierarchy) { ps.playing = true; ps.seen.Mark(); }
+                if (ps.gameObject.activeInHierarchy) ps.playing = true;
         }
         public void Stop(bool withChildren = true) { foreach (var ps in Systems(withChildren)) ps.playing = false; }
 
         ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 
-        internal override void EngineAwake()
-        {
-            seen.Mark();
-            if (playOnAwake) playing = true;
-        }
-
-        internal override void EngineFrame(float deltaTime)
-        {
-            if (seen.Returned()) playing = playOnAwake;
-        }
+        internal override void EngineEnabled(bool on) { playing = on && (playing || playOnAwake); }
 
         internal override void ResetForClone(GameObject go)
         {
             base.ResetForClone(go);
             playing = false;
-            seen = default(ActiveTracker);
         }
     }
 }
