@@ -30,19 +30,6 @@ public static partial class Scenes
         static Sprite[] digits;
         static GameObject smokePrefab;
 
-        static GameObject Obj(string name, Transform parent = null, bool active = true)
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            go.SetActive(active);
-            return go;
-        }
-
-        static T Add<T>(string name, Transform parent, bool active = true) where T : Component
-        {
-            return Obj(name, parent, active).AddComponent<T>();
-        }
-
         static GameObject[] Row(string prefix, int count, Transform parent, bool active = true)
         {
             return Enumerable.Range(0, count).Select(i => Obj(prefix + i, parent, active)).ToArray();
@@ -84,12 +71,7 @@ public static partial class Scenes
         {
             LayerMask.Define("TrafficCar", "DestroyerObject");
             if (digits != null) return;
-            digits = Enumerable.Range(0, 10).Select(i =>
-            {
-                var sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
-                sprite.name = i.ToString();
-                return sprite;
-            }).ToArray();
+            digits = Enumerable.Range(0, 10).Select(i => BlankSprite(i.ToString())).ToArray();
             var properties = ScriptableObject.CreateInstance<OBDAVIO_Properties>();
             Resources.Register("OBDAVIO_Properties", properties);
             var vehicles = ScriptableObject.CreateInstance<OBDAVIO_PlayerVehicles>();

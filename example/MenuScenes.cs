@@ -17,9 +17,7 @@ public static partial class Scenes
     /// <summary>A child of parent (a root when null) with the given components, inactive when asked.</summary>
     static GameObject MenuPart(string name, Transform parent, bool active, params Type[] components)
     {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        go.SetActive(active);
+        var go = Obj(name, parent, active);
         foreach (var type in components) go.AddComponent(type);
         return go;
     }
@@ -27,13 +25,6 @@ public static partial class Scenes
     static T MenuPage<T>(string name, Transform parent, bool active) where T : Component
     {
         return MenuPart(name, parent, active, typeof(T)).GetComponent<T>();
-    }
-
-    static Sprite BlankSprite(string name)
-    {
-        var sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
-        sprite.name = name;
-        return sprite;
     }
 
     static void BuildMenu()

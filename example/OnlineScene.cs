@@ -14,19 +14,6 @@ public static partial class Scenes
     {
         static Sprite blank;
 
-        static GameObject Obj(string name, Transform parent, bool active = true)
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            go.SetActive(active);
-            return go;
-        }
-
-        static T Add<T>(string name, Transform parent, bool active = true) where T : Component
-        {
-            return Obj(name, parent, active).AddComponent<T>();
-        }
-
         static GameObject[] Row(string prefix, int count, Transform parent, bool active = true)
         {
             return Enumerable.Range(1, count).Select(i => Obj(prefix + i, parent, active)).ToArray();
@@ -69,7 +56,7 @@ public static partial class Scenes
         static void Assets()
         {
             if (Resources.Load("Rebel_Org_multiplayer") != null) return;
-            blank = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+            blank = BlankSprite("blank");
             var car = (GameObject)Object.Instantiate(Resources.Load<OBDAVIO_PlayerVehicles>("OBDAVIO_PlayerVehicles").vehicles[0].vehicle);
             car.name = "Rebel_Org_multiplayer";
             car.GetComponent<RCC_CarControllerV3>().enabled = false;

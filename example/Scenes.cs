@@ -21,6 +21,28 @@ public static partial class Scenes
     static partial void RegisterMenuScenes();
     static partial void RegisterHighwayScene();
 
+    /// <summary>A child of parent (a root when null), inactive when asked.</summary>
+    static GameObject Obj(string name, Transform parent = null, bool active = true)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.SetActive(active);
+        return go;
+    }
+
+    static T Add<T>(string name, Transform parent, bool active = true) where T : Component
+    {
+        return Obj(name, parent, active).AddComponent<T>();
+    }
+
+    /// <summary>Missing art: a blank 2x2 sprite.</summary>
+    static Sprite BlankSprite(string name)
+    {
+        var sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+        sprite.name = name;
+        return sprite;
+    }
+
     static void PointSdkAtServer()
     {
         var helper = Object.FindObjectOfType<RequestHelper>();

@@ -11,24 +11,17 @@ public static partial class Scenes
     /// </summary>
     public static void AddAds(Transform parent)
     {
-        GameObject Child(Transform under, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(under);
-            return child;
-        }
-
-        var area = Child(parent, "NativeAdsArea").AddComponent<TapsellNativeAdsArea>();
-        area.title = Child(area.transform, "Title").AddComponent<Text>();
-        area.description = Child(area.transform, "Description").AddComponent<Text>();
-        area.invite = Child(area.transform, "Invite").AddComponent<Text>();
-        area.landscape = Child(area.transform, "Landscape").AddComponent<Image>();
-        area.portrait = Child(area.transform, "Portrait").AddComponent<Image>();
-        area.icon = Child(area.transform, "Icon").AddComponent<Image>();
-        area.clickArea = Child(area.transform, "ClickArea").AddComponent<Button>();
+        var area = Add<TapsellNativeAdsArea>("NativeAdsArea", parent);
+        area.title = Add<Text>("Title", area.transform);
+        area.description = Add<Text>("Description", area.transform);
+        area.invite = Add<Text>("Invite", area.transform);
+        area.landscape = Add<Image>("Landscape", area.transform);
+        area.portrait = Add<Image>("Portrait", area.transform);
+        area.icon = Add<Image>("Icon", area.transform);
+        area.clickArea = Add<Button>("ClickArea", area.transform);
         area.showTitle = area.showDescription = area.showInvite = area.showIcon = true;
         area.gameObject.SetActive(false);
-        var network = Child(parent, "TapsellNetwork").AddComponent<TapsellNetwork>();
+        var network = Add<TapsellNetwork>("TapsellNetwork", parent);
         network.networkAppKey = "example-app";
         network.advertisingUnits.AddRange(new TapsellNetwork.AdvertisingUnit[]
         {
@@ -39,8 +32,8 @@ public static partial class Scenes
             new TapsellNetwork.TapsellVideoInterstitialAdsUnit { name = "video", unitKey = "zone-video" },
             new TapsellNetwork.TapsellRewardBasedAdsUnit { name = "reward", unitKey = "zone-reward" },
         });
-        var video = Child(parent, "VideoActionController").AddComponent<VideoActionController>();
-        video.charger = Child(video.transform, "Charger");
+        var video = Add<VideoActionController>("VideoActionController", parent);
+        video.charger = Obj("Charger", video.transform);
         video.charger.AddComponent<charger>();
     }
 }
