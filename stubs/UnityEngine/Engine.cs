@@ -27,7 +27,7 @@ namespace UnityEngine
         static readonly List<GameObject> live = new List<GameObject>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
         static bool inFrame;
         static int building;
         static bool dirty;
@@ -109,7 +109,7 @@ namespace UnityEngine
                 {
                     c.awoken = true;
                     c.EngineAwake();
-                    if (c is MonoBehaviour) CallLifecycle(c, "Awake");
+                    CallLifecycle(c, "Awake");
                 }
                 bool on = active && (!(c is Behaviour b) || b.enabled) && c.awoken;
                 if (on && !c.enabledCalled) { c.enabledCalled = true; c.EngineEnabled(true); CallLifecycle(c, "OnEnable"); }
@@ -127,7 +127,7 @@ namespace UnityEngine
         // ---- method lookup and calls ----
         internal static MethodInfo FindMethod(Type type, string name, int argCount)
         {
-            string key = type.FullName + ":" + name + ":" + argCount;
+            var key = (type, name, argCount);
             if (methodCache.TryGetValue(key, out var m)) return m;
             for (var t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -139,11 +139,9 @@ namespace UnityEngine
         internal static MethodInfo FindMessage(Type type, string name, object value)
         {
             var one = FindMethod(type, name, 1);
-            if (one != null && (value == null ? !one.GetParameters()[0].ParameterType.IsValueType : one.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
-                if (value != null) return one;
-            var none = FindMethod(type, name, 0);
-            if (none != null) return none;
-            return one != null && (value == null || one.GetParameters()[0].ParameterType.IsInstanceOfType(value)) ? one : null;
+            bool fits = one != null && (value == null || one.GetParameters()[0].ParameterType.IsInstanceOfType(value));
+            if (fits && value != null) return one;
+            return FindMethod(type, name, 0) ?? (fits ? one : null);
         }
 
         static void CallLifecycle(Component c, string name)
@@ -358,7 +356,7 @@ namespace UnityEngine
         {
             if (c.destroyed) return;
             if (c.enabledCalled) { c.enabledCalled = false; c.EngineEnabled(false); CallLifecycle(c, "OnDisable"); }
-            if (c.awoken && c is MonoBehaviour) CallLifecycle(c, "OnDestroy");
+            if (c.awoken) CallLifecycle(c, "OnDestroy");
             if (c is MonoBehaviour mb) { StopAll(mb); mb.invokes.Clear(); }
             c.destroyed = true;
         }
