@@ -43,28 +43,27 @@ public abstract class BaseEventClubClass
             var placeholder = new Texture2D(2, 2);
             banner.sprite = Sprite.Create(placeholder, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
             string path = string.IsNullOrEmpty(banner.fileName) ? null : GetBannerPath(banner.fileName);
-            if (path != null && File.Exists(path) && banner.Load(File.ReadAllBytes(path)))
-            {
-                settled();
-            }
-            else if (path == null)
+            if (path == null)
             {
                 GetDefaultTextureBanner(banner);
                 settled();
             }
+            else if (File.Exists(path) && banner.Load(File.ReadAllBytes(path)))
+            {
+                settled();
+            }
             else
             {
-                var current = banner;
                 bundle.Put(VelroraKit.Instance.GetFile<string>(GetBannerURL(banner.fileName), (status, data, message, code) =>
                 {
                     byte[] bytes = status && !string.IsNullOrEmpty(data) ? Convert.FromBase64String(data) : null;
-                    if (bytes != null && current.Load(bytes))
+                    if (bytes != null && banner.Load(bytes))
                     {
                         Directory.CreateDirectory(Path.GetDirectoryName(path));
                         File.WriteAllBytes(path, bytes);
                     }
                     else
-                        GetDefaultTextureBanner(current);
+                        GetDefaultTextureBanner(banner);
                     settled();
                 }, false, false));
             }
