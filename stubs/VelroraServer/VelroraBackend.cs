@@ -3,13 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using BigGustave;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -454,54 +454,21 @@ namespace VelroraServerStandIn
 
         private static byte[] placeholderPng;
 
-        /// <summary>A 4x4 opaque white PNG, built once.</summary>
+        /// <summary>A 4x4 opaque white PNG (written with BigGustave), built once.</summary>
         private static byte[] PlaceholderPng()
         {
             if (placeholderPng != null)
                 return placeholderPng;
-            const int size = 4;
-            var raw = new byte[size * (1 + size * 4)];
-            for (int y = 0; y < size; y++)
-                for (int i = 1; i <= size * 4; i++)
-                    raw[y * (1 + size * 4) + i] = 255; // filter byte 0, then RGBA 255
-            byte[] idat;
-            using (var ms = new MemoryStream())
-            {
-                using (var z = new ZLibStream(ms, CompressionLevel.Optimal, true))
-                    z.Write(raw, 0, raw.Length);
-                idat = ms.ToArray();
-            }
-            var ihdr = new byte[] { 0, 0, 0, size, 0, 0, 0, size, 8, 6, 0, 0, 0 };
+            var builder = PngBuilder.Create(4, 4, true);
+            for (int y = 0; y < 4; y++)
+                for (int x = 0; x < 4; x++)
+                    builder.SetPixel(new Pixel(255, 255, 255, 255, false), x, y);
             using (var png = new MemoryStream())
             {
-                png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-                PngChunk(png, "IHDR", ihdr);
-                PngChunk(png, "IDAT", idat);
-                PngChunk(png, "IEND", new byte[0]);
+                builder.Save(png);
                 placeholderPng = png.ToArray();
             }
             return placeholderPng;
-        }
-
-        private static void PngChunk(Stream s, string type, byte[] data)
-        {
-            byte[] typeBytes = Encoding.ASCII.GetBytes(type);
-            WriteBigEndian(s, (uint)data.Length);
-            s.Write(typeBytes, 0, 4);
-            s.Write(data, 0, data.Length);
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in typeBytes.Concat(data))
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++)
-                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-            }
-            WriteBigEndian(s, crc ^ 0xFFFFFFFF);
-        }
-
-        private static void WriteBigEndian(Stream s, uint v)
-        {
-            s.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }, 0, 4);
         }
 
         #endregion
