@@ -210,11 +210,6 @@ public static partial class Scenes
             gui.floatPlacesKilometer = DigitRow("KmFrac", 3, gui.transform);
             gui.spawn = spawn;
             gui.speedMeterBallance = 1f;
-            var km = Add<Kilometer>("Kilometer", hud.transform);
-            km.numberSprites = digits;
-            km.integerPlaces = DigitRow("Km", 4, km.transform);
-            km.floatPlaces = DigitRow("KmFrac", 3, km.transform);
-            km.spawn = spawn;
             var score = Add<ScoreController>("Score", hud.transform);
             score.integerSprites = digits;
             score.integerPlaces = DigitRow("Digit", 5, score.transform);
@@ -286,7 +281,7 @@ public static partial class Scenes
             handler.spawn = spawn;
             handler.timeToNextLevel = Enumerable.Repeat(30f, 20).ToArray();
             handler.levelSpeed = Enumerable.Range(0, 20).Select(i => 100f + 10f * i).ToArray();
-            handler.gauges = new[] { gui.gameObject, km.gameObject, score.gameObject, speedo.gameObject, fuel, boost.gameObject };
+            handler.gauges = new[] { gui.gameObject, score.gameObject, speedo.gameObject, fuel, boost.gameObject };
             handler.gameoverImg = Obj("GameOverImg", over.transform, false);
             handler.outOfFuelImg = Obj("OutOfFuelImg", over.transform, false);
             handler.explosionImg = Obj("ExplosionImg", over.transform, false);

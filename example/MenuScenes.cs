@@ -30,6 +30,19 @@ public static partial class Scenes
     static void BuildMenu()
     {
         Sprite on = BlankSprite("charge_on"), off = BlankSprite("charge_off");
+        // ChargeTimer before the menu: its Start credits the charges that MainMenuScript.Start reads.
+        var timerObject = MenuPart("ChargeTimer", null, false);
+        var timer = timerObject.AddComponent<GameChargeTimer>();
+        typeof(GameChargeTimer).GetField("chargeTimer", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(timer, MenuPart("Timer", timerObject.transform, true, typeof(Text)).GetComponent<Text>());
+        timer.leftGames = MenuPart("LeftGames", timerObject.transform, true, typeof(Text)).GetComponent<Text>();
+        var icons = Enumerable.Range(1, 6).Select(i => MenuPart("Charge" + i, timerObject.transform, true, typeof(Image), typeof(ParticleSystem))).ToArray();
+        timer.chargeSprites = icons.Select(g => g.GetComponent<Image>()).ToArray();
+        timer.chargeEffectOn = timer.ChargeEffectOff = icons.Select(g => g.GetComponent<ParticleSystem>()).ToArray();
+        timer.timerOn = on;
+        timer.timerOff = off;
+        timer.roundTime = 600000f;
+        timerObject.SetActive(true);
         var manager = MenuPart("MenuManager", MenuPart("UI Root", null, true).transform, true, typeof(MainMenuController)).transform;
 
         MenuPart("FirstLoginPanel", manager, true, typeof(TweenAlpha), typeof(FirstLoginPanel)).GetComponent<TweenAlpha>().delay = 0.5f;
@@ -42,9 +55,10 @@ public static partial class Scenes
         main.startButton = MenuPart("Start", buttons, true, typeof(BoxCollider2D));
         main.cantStartButton = MenuPart("CantStart", buttons, false);
         main.videoChargeObject = MenuPart("Charge", main.transform, true);
+        var charges = MenuPart("Charges", main.transform, true).transform;
         for (int i = 1; i <= 6; i++)
-            MenuPart("viedoChargeFragment" + i, main.videoChargeObject.transform, true, typeof(UI2DSprite)).GetComponent<UI2DSprite>().sprite2D = off;
-        MenuPart("remain", main.videoChargeObject.transform, true, typeof(UILabel));
+            MenuPart("viedoChargeFragment" + i, charges, true, typeof(UI2DSprite)).GetComponent<UI2DSprite>().sprite2D = off;
+        MenuPart("remain", charges, true, typeof(UILabel));
         main.outOfChargePanel = MenuPart("OutOfChargePanel", main.transform, false);
         main.loader = MenuPage<bl_SceneLoader>("SceneLoader", main.transform, true);
         main.timerOn = on;
@@ -77,18 +91,19 @@ public static partial class Scenes
         MenuPage<LeaderboardPanel>("LeaderboardPanel", manager, false);
         MenuPage<Leaderboard_Panel>("Leaderboard_Panel", manager, false);
 
-        var timerObject = MenuPart("ChargeTimer", null, false);
-        var timer = timerObject.AddComponent<GameChargeTimer>();
-        typeof(GameChargeTimer).GetField("chargeTimer", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(timer, MenuPart("Timer", timerObject.transform, true, typeof(Text)).GetComponent<Text>());
-        timer.leftGames = MenuPart("LeftGames", timerObject.transform, true, typeof(Text)).GetComponent<Text>();
-        var icons = Enumerable.Range(1, 6).Select(i => MenuPart("Charge" + i, timerObject.transform, true, typeof(Image), typeof(ParticleSystem))).ToArray();
-        timer.chargeSprites = icons.Select(g => g.GetComponent<Image>()).ToArray();
-        timer.chargeEffectOn = timer.ChargeEffectOff = icons.Select(g => g.GetComponent<ParticleSystem>()).ToArray();
-        timer.timerOn = on;
-        timer.timerOff = off;
-        timer.roundTime = 600000f;
-        timerObject.SetActive(true);
+        // The audio and loading objects, with blank clips and frames.
+        Add<AudioManager>("AudioManager", null).sounds = new[] { "Click", "Start", "Alarm" }
+            .Select(n => new Sound { Name = n, Clip = BlankClip(n), Volum = 1f, Pitch = 1f }).ToArray();
+        var sound = Add<SoundManager>("SoundManager", null);
+        sound.MusicSource = Add<AudioSource>("Music", sound.transform);
+        sound.LiveReportSource = Add<AudioSource>("LiveReport", sound.transform);
+        sound.SfxSources = new[] { Add<AudioSource>("Sfx1", sound.transform), Add<AudioSource>("Sfx2", sound.transform) };
+        sound.audioClips = new[] { BlankClip("Track1", 20), BlankClip("Track2", 20) };
+        foreach (var clip in typeof(SoundManager).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            clip.SetValue(sound, BlankClip(clip.Name));
+        var loading = Add<LoadingMenu>("LoadingMenu", null);
+        loading.image = loading.gameObject.AddComponent<Image>();
+        loading.sprites = Enumerable.Range(1, 4).Select(i => BlankSprite("Loading" + i)).ToArray();
         AddAds(MenuPart("Ads", null, true).transform);
     }
 

@@ -43,6 +43,12 @@ public static partial class Scenes
         return sprite;
     }
 
+    /// <summary>Missing sound: a silent clip of that many seconds.</summary>
+    static AudioClip BlankClip(string name, int seconds = 2)
+    {
+        return AudioClip.Create(name, 44100 * seconds, 1, 44100, false);
+    }
+
     static void PointSdkAtServer()
     {
         var helper = Object.FindObjectOfType<RequestHelper>();

@@ -20,10 +20,10 @@ public class FlowTests : GameTest
 
     static string Scene() { return SceneManager.GetActiveScene().name; }
     static GameObject Page(string name) { return Obj("UI Root/MenuManager/" + name); }
-    static string Remain() { return Page("MainMenuPrefab/Charge/remain").GetComponent<UILabel>().text; }
+    static string Remain() { return Page("MainMenuPrefab/Charges/remain").GetComponent<UILabel>().text; }
     static string[] Fragments()
     {
-        return Enumerable.Range(1, 6).Select(i => Page("MainMenuPrefab/Charge/viedoChargeFragment" + i).GetComponent<UI2DSprite>().sprite2D.name).ToArray();
+        return Enumerable.Range(1, 6).Select(i => Page("MainMenuPrefab/Charges/viedoChargeFragment" + i).GetComponent<UI2DSprite>().sprite2D.name).ToArray();
     }
     static string[] Click(string button)
     {
@@ -180,6 +180,20 @@ public class FlowTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("PlayedGames"));
         Assert.True(Page("MainMenuPrefab/Buttons/Start").GetComponent<BoxCollider2D>().enabled);
         Assert.False(Page("MainMenuPrefab/Buttons/CantStart").activeSelf);
+    }
+
+    [Fact]
+    public void Charges_earned_while_closed_are_shown_and_an_mtn_player_starts_without_the_video_charge()
+    {
+        PrefsManager.leftgames = 0;
+        PrefsManager.lastOperator = "mtn";
+        PlayerPrefs.SetString("LastChestOpen", DateTime.Now.AddMinutes(-25).Ticks.ToString());
+        Do("load Menu", "run 0.1");
+        Assert.Equal("2/6", Remain());
+        Assert.False(Page("MainMenuPrefab/Charge").activeSelf);
+
+        Do("call " + Main + " MainMenuScript.OnClickedStart", "run 1.1");
+        Assert.Equal("Town_Highway", Scene());
     }
 
     [Fact]
