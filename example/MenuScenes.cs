@@ -116,5 +116,7 @@ public static partial class Scenes
         tutorial.page4 = pages[3];
         tutorial.closePanel = MenuPart("ClosePanel", canvas, false, typeof(Animator));
         tutorial.closePanelAnimation = tutorial.closePanel.GetComponent<Animator>();
+        tutorial.closePanelAnimation.AddState("Popup", null);
+        tutorial.closePanelAnimation.AddState("PopupBack", new AnimationClip("PopupBack", 0.5f), ScriptableObject.CreateInstance<EndClosePanel>());
     }
 }

@@ -78,7 +78,7 @@ public class FlowTests : GameTest
     }
 
     [Fact]
-    public void Tutorial_escape_opens_the_close_panel_and_staying_plays_PopupBack()
+    public void Tutorial_escape_opens_the_close_panel_and_staying_plays_PopupBack_which_hides_it()
     {
         Do("load Tutorial", "run 0.1", "key Escape", "run 0.1");
         Assert.True(Obj("Canvas/ClosePanel").activeSelf);
@@ -86,6 +86,8 @@ public class FlowTests : GameTest
         Do("call Canvas/Buttons Pre_Next.CloseGame false");
         Assert.True(Obj("Canvas/ClosePanel").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("PopupBack"));
         Assert.False(Application.isQuitting);
+        Do("run 1");
+        Assert.False(Obj("Canvas/ClosePanel").activeSelf);
     }
 
     [Fact]

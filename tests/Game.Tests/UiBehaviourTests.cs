@@ -150,40 +150,15 @@ public class UiBehaviourTests : GameTest
         Assert.Equal("1250", Obj("Explosion/Score").GetComponent<Text>().text);
     }
 
-    Animator PlaceClosePanel()
+    [Fact]
+    public void EndClosePanel_leaves_the_panel_open_outside_scenes_0_and_3()
     {
-        Do("new ClosePanel", "add ClosePanel Animator", "run 0.02");
+        SceneRegistry.Register(2, "Town_Highway", () => { });
+        Do("load 2", "new ClosePanel", "add ClosePanel Animator", "run 0.02");
         var animator = Obj("ClosePanel").GetComponent<Animator>();
         animator.AddState("Close", null, ScriptableObject.CreateInstance<EndClosePanel>());
         animator.AddState("Idle", null);
-        return animator;
-    }
 
-    [Fact]
-    public void EndClosePanel_hides_the_close_panel_when_its_state_ends()
-    {
-        SceneRegistry.Register(0, "Start", () => { });
-        Do("load 0");
-        PlaceClosePanel();
-
-        Do("call ClosePanel Animator.Play Idle");
-
-        Assert.False(Obj("ClosePanel").activeSelf);
-    }
-
-    [Fact]
-    public void EndClosePanel_hides_the_panel_only_in_scenes_0_and_3()
-    {
-        SceneRegistry.Register(2, "Town_Highway", () => { });
-        SceneRegistry.Register(3, "Tutorial", () => { });
-
-        Do("load 3");
-        PlaceClosePanel();
-        Do("call ClosePanel Animator.Play Idle");
-        Assert.False(Obj("ClosePanel").activeSelf);
-
-        Do("load 2");
-        PlaceClosePanel();
         Do("call ClosePanel Animator.Play Idle");
         Assert.True(Obj("ClosePanel").activeSelf);
     }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Animator, AnimatorStateInfo, AnimationClip and StateMachineBehaviour (Unity is
-// not available here): no controller asset and no transitions; the animator holds its parameters and the
-// current state (layer 0 only), and the host declares states, their clips and behaviours with AddState.
+// not available here): no controller asset; the animator holds its parameters and the current state (layer 0
+// only), and the host declares states, their clips and behaviours with AddState.
 using System;
 using System.Collections.Generic;
 
@@ -38,7 +38,8 @@ namespace UnityEngine
     /// <summary>
     /// With no states declared, Play accepts any state name; once states are declared, the first is the
     /// default (current) state, Play of an unknown name only warns, and Play of another state calls
-    /// OnStateExit on the behaviours of the state being left. Triggers stay set until ResetTrigger, as no
+    /// OnStateExit on the behaviours of the state being left. A state whose clip has played to its end goes
+    /// back to the first state (an exit-time transition). Triggers stay set until ResetTrigger, as no
     /// transition consumes them; GetBool reads bools and triggers.
     /// </summary>
     public sealed class Animator : Behaviour
@@ -53,6 +54,7 @@ namespace UnityEngine
         Dictionary<string, bool> flags = new Dictionary<string, bool>();
         List<State> states = new List<State>();
         State current;
+        float stateTime;
 
         /// <summary>Declares a state with its clip (may be null) and behaviours (not a Unity member).</summary>
         public void AddState(string stateName, AnimationClip motion, params StateMachineBehaviour[] behaviours)
@@ -82,12 +84,20 @@ namespace UnityEngine
             if (current != null && current.name == stateName) return;
             var left = current;
             current = next;
+            stateTime = 0f;
             if (left == null) return;
             foreach (var b in left.behaviours)
             {
                 try { b.OnStateExit(this, Info(left), 0); }
                 catch (Exception ex) { Debug.LogException(ex); }
             }
+        }
+
+        internal override void EngineFrame(float deltaTime)
+        {
+            if (!enabled || current == null || current.motion == null || states.Count == 0) return;
+            stateTime += deltaTime;
+            if (stateTime >= current.motion.length) Play(states[0].name);
         }
 
         /// <summary>Leaves recorder playback mode; the stand-in never enters it (StartPlayback is not used), so nothing changes.</summary>
@@ -107,6 +117,7 @@ namespace UnityEngine
             flags = new Dictionary<string, bool>();
             states = new List<State>(states);
             current = states.Count > 0 ? states[0] : null;
+            stateTime = 0f;
         }
     }
 }
