@@ -256,7 +256,18 @@ public class Host
         {
             var asset = Resources.Load(text, type);
             if (asset != null) return asset;
-            var go = Find(text);
+            var go = FindAny(text);
+            if (go == null)
+            {
+                Object blank = type == typeof(Sprite) ? Scenes.BlankSprite(text)
+                    : type == typeof(Texture2D) || type == typeof(Texture) ? new Texture2D(2, 2)
+                    : type == typeof(AudioClip) ? AudioClip.Create(text, 44100, 1, 44100, false)
+                    : type == typeof(Shader) ? new Shader()
+                    : type == typeof(Material) ? new Material(new Shader())
+                    : throw new HostError("no object at " + text);
+                blank.name = text;
+                return blank;
+            }
             if (type == typeof(GameObject)) return go;
             if (type == typeof(Transform)) return go.transform;
             return go.GetComponent(type) ?? throw new HostError(go.name + " has no " + type.Name);

@@ -12,6 +12,7 @@ public static partial class Scenes
     public static void RegisterAll()
     {
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => PointSdkAtServer();
+        I2.Loc.LocalizationManager.AddTranslation("Color/Red", "red");
         SceneRegistry.Register(0, "Start", BuildStart);
         SceneRegistry.Register(4, "TestSdk", BuildTestSdk);
         RegisterMenuScenes();
@@ -36,7 +37,7 @@ public static partial class Scenes
     }
 
     /// <summary>Missing art: a blank 2x2 sprite.</summary>
-    static Sprite BlankSprite(string name)
+    internal static Sprite BlankSprite(string name)
     {
         var sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
         sprite.name = name;
