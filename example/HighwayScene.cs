@@ -45,7 +45,7 @@ public static partial class Scenes
         static AudioSource Sound(string name, Transform parent, bool loop = false)
         {
             var source = Add<AudioSource>(name, parent);
-            source.clip = AudioClip.Create(name, 44100 * (loop ? 30 : 2), 1, 44100, false);
+            source.clip = BlankClip(name, loop ? 30 : 2);
             source.playOnAwake = false;
             source.loop = loop;
             return source;

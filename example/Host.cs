@@ -261,7 +261,7 @@ public class Host
             {
                 Object blank = type == typeof(Sprite) ? Scenes.BlankSprite(text)
                     : type == typeof(Texture2D) || type == typeof(Texture) ? new Texture2D(2, 2)
-                    : type == typeof(AudioClip) ? AudioClip.Create(text, 44100, 1, 44100, false)
+                    : type == typeof(AudioClip) ? Scenes.BlankClip(text)
                     : type == typeof(Shader) ? new Shader()
                     : type == typeof(Material) ? new Material(new Shader())
                     : throw new HostError("no object at " + text);

@@ -45,7 +45,7 @@ public static partial class Scenes
     }
 
     /// <summary>Missing sound: a silent clip of that many seconds.</summary>
-    static AudioClip BlankClip(string name, int seconds = 2)
+    internal static AudioClip BlankClip(string name, int seconds = 2)
     {
         return AudioClip.Create(name, 44100 * seconds, 1, 44100, false);
     }
