@@ -23,11 +23,9 @@ public static partial class Scenes
         {
             var source = Add<AudioSource>(name, parent);
             source.playOnAwake = false;
-            source.clip = Clip(name);
+            source.clip = BlankClip(name, 1);
             return source;
         }
-
-        static AudioClip Clip(string name) { return AudioClip.Create(name, 44100, 1, 44100, false); }
 
         static GameObject Effect(string name, Transform parent)
         {
@@ -138,7 +136,7 @@ public static partial class Scenes
             sounds.nuclearAlarm = Sound("NuclearAlarm", sounds.transform);
             sounds.walkyTalky = Sound("WalkyTalky", sounds.transform);
             sounds.clickSounds = Sound("ClickSounds", sounds.transform);
-            sounds._walkyTalky = new[] { Clip("Radio1"), Clip("Radio2") };
+            sounds._walkyTalky = new[] { BlankClip("Radio1", 1), BlankClip("Radio2", 1) };
 
             // The online panel: the matchmaking monitor, the lobby, the radar and the run button.
             var panel = Obj("Online_Panel", root.transform);
