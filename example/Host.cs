@@ -125,6 +125,7 @@ public class Host
             case "prefs":
                 foreach (var p in PlayerPrefs.All()) output.WriteLine(p.Key + " = " + Format(p.Value));
                 break;
+            case "lib": LibraryExample.Run(a, output); break;
             case "quit": Quit = true; break;
             default: throw new HostError("unknown command: " + cmd);
         }

@@ -1,5 +1,5 @@
-// The start: starts the backend stand-in on 127.0.0.1 (or uses --server URL), builds scene 0 and
-// reads one command a line from standard input (see README.md).
+// The start: starts the backend stand-in on 127.0.0.1 with the data of stubs/VelroraServer/seed.json (or uses
+// --server URL), builds scene 0 and reads one command a line from standard input (see README.md).
 using System;
 using UnityEngine;
 using VelroraServerStandIn;
@@ -15,6 +15,7 @@ public static class Program
         else
         {
             backend = VelroraBackend.Start();
+            backend.LoadData(System.IO.Path.Combine(AppContext.BaseDirectory, "seed.json"));
             Scenes.ServerUrl = backend.BaseUrl;
         }
         Scenes.RegisterAll();

@@ -89,6 +89,34 @@ namespace VelroraServerStandIn
             loop?.Join(2000);
         }
 
+        /// <summary>
+        /// Seeding from a JSON file (the start's seed.json): leaderboards, packages, goods, events with
+        /// their clubs and matches (home and away by club title), and parameterDefaults. Field names are
+        /// the seeding methods' parameter names; description and bannerImage may be written as JSON.
+        /// </summary>
+        public void LoadData(string path)
+        {
+            var data = JObject.Parse(File.ReadAllText(path));
+            Func<JToken, string> text = t => t == null || t.Type == JTokenType.String ? (string)t : t.ToString(Formatting.None);
+            foreach (var b in data["leaderboards"])
+                AddLeaderboard((string)b["title"], (string)b["parameterKey"], (int)b["gameKey"], (string)b["description"], (bool)b["accumulate"], (int)b["eventId"]);
+            foreach (var p in data["packages"])
+                AddPackage((string)p["title"], (int)p["price"], (string)p["sku"], (string)p["shortCode"], (string)p["joinCode"], (string)p["leaveCode"], (string)p["description"]);
+            foreach (var g in data["goods"])
+                AddGood((string)g["key"], (string)g["title"], (long)g["cash"], (string)g["cashUnit"], g["type"].ToObject<GoodKind>(),
+                    (string)g["destinationSource"], (long)g["destinationAmount"], (int)g["discount"]);
+            foreach (var e in data["events"])
+            {
+                int id = AddEvent((string)e["title"], (long)e["startedAt"], (long)e["endedAt"], text(e["description"]), (long)e["joinCash"], (string)e["cashUnit"], text(e["bannerImage"]));
+                var clubIds = e["clubs"].ToDictionary(c => (string)c["title"], c => AddClub(id, (string)c["title"], text(c["description"]), text(c["bannerImage"])));
+                foreach (var m in e["matches"])
+                    AddMatch(id, clubIds[(string)m["home"]], clubIds[(string)m["away"]], (long)m["occurrenceDate"], (long)m["predictionDeadline"],
+                        (string)m["title"], text(m["description"]), text(m["bannerImage"]));
+            }
+            foreach (var p in ((JObject)data["parameterDefaults"]).Properties())
+                SetParameterDefault(p.Name, p.Value.ToObject<object>());
+        }
+
         private static int FreePort()
         {
             var t = new TcpListener(IPAddress.Loopback, 0);
