@@ -67,9 +67,9 @@ public static class LibraryExample
                     o.WriteLine(manager.events.Count + " event(s)");
                     foreach (var e in manager.events)
                     {
-                        o.WriteLine("event " + e.Id + (e.status ? " running" : " ended") + ", from " + Date(e.StartedAt) + " to " + (e.EndedAt == 0 ? "open end" : Date(e.EndedAt)) + ", description " + e.Description + Banners(e.Banners));
-                        foreach (var club in e.fullInfo?.Clubs ?? new List<EventClubClass>()) o.WriteLine("  club " + club.Id + ", description " + club.Description + Banners(club.Banners));
-                        foreach (var match in e.fullInfo?.Matchs ?? new List<EventMatchClass>()) o.WriteLine("  match " + match.Id + ", description " + match.Description + Banners(match.Banners));
+                        o.WriteLine("event " + e.Id + " " + e.Title + (e.status ? " running" : " ended") + ", from " + Date(e.StartedAt) + " to " + (e.EndedAt == 0 ? "open end" : Date(e.EndedAt)) + ", description " + e.Description + Banners(e.Banners));
+                        foreach (var club in e.fullInfo?.Clubs ?? new List<EventClubClass>()) o.WriteLine("  club " + club.Id + " " + club.Title + ", description " + club.Description + Banners(club.Banners));
+                        foreach (var match in e.fullInfo?.Matchs ?? new List<EventMatchClass>()) o.WriteLine("  match " + match.Id + " " + match.Title + ", description " + match.Description + Banners(match.Banners));
                     }
                     foreach (var file in new[] { "events", "Banner" }.Select(f => Path.Combine(Application.persistentDataPath, f)).Where(Directory.Exists)
                                  .SelectMany(d => Directory.GetFiles(d, "*", SearchOption.AllDirectories).OrderBy(f => f)))

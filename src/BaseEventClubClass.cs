@@ -6,13 +6,14 @@ using TordeLix;
 using UnityEngine;
 
 /// <summary>
-/// What events, clubs and matches share: their ids, Description and banners. BannerImage holds the
+/// What events, clubs and matches share: their ids, Title, Description and banners. BannerImage holds the
 /// banners encoded as a JSON list of EncodedBanner.
 /// </summary>
 public abstract class BaseEventClubClass
 {
     public int Id = 0;
     public int eventId = 0;
+    public string Title;
     public string Description;
     public string BannerImage;
     [JsonIgnore]
