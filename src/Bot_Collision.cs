@@ -45,5 +45,10 @@ public class Bot_Collision : MonoBehaviour {
 
 	public void ExplosionCar()
 	{
+		ServerHandler.instance.fromBot = true;
+		ServerHandler.instance.botLost = true;
+		ServerHandler.instance.kindLoose = 2;
+		Time.timeScale = 0f;
+		OBDAVIO_GameplayHandler.Instance.resultForBot();
 	}
 }

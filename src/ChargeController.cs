@@ -24,9 +24,12 @@ public class ChargeController : MonoBehaviour {
                                                 chargerDialog.SetActive(true);
                                     }
                     } else {
-                               // Outside multiplayer each start spends one game, with no floor at
-                               // zero.
-                               PrefsManager.leftgames--;
+                               // A run from the menu was paid there; a restart spends one game,
+                               // with no floor at zero.
+                               if (MainMenuController.newMenu)
+                                   MainMenuController.newMenu = false;
+                               else
+                                   PrefsManager.leftgames--;
                    }
 
         }

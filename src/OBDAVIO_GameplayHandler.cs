@@ -331,6 +331,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			
 		break;
 		}
+		case GameOverState.Win:
 		case GameOverState.GameOver:
 		{
 			DisableGuages();

@@ -155,13 +155,12 @@ public class OBDAVIO_MenuHandlerGameplay : MonoBehaviour
 			InGamePauseMenuManager.instance.controlsPanel.SetActive (false);
 			InGamePauseMenuManager.instance.musicPanel.SetActive (false);
 			InGamePauseMenuManager.instance.soundsPanel.SetActive (false);
-			// A missing key reads as 0, so the group stays muted unless the saved setting is 1.
-			if (PlayerPrefs.GetInt ("EffectsVolume") == 1) {
+			if (PlayerPrefs.GetInt ("EffectsVolume", 1) == 1) {
 				OBDAVIO_GameplayHandler.Instance.effects.SetFloat ("EffectsVolume", 0);
 			} else if (PlayerPrefs.GetInt ("EffectsVolume") == 0) {
 				OBDAVIO_GameplayHandler.Instance.effects.SetFloat ("EffectsVolume", -80);
 			}
-			if (PlayerPrefs.GetInt ("MusicsVolume") == 1) {
+			if (PlayerPrefs.GetInt ("MusicsVolume", 1) == 1) {
 				OBDAVIO_GameplayHandler.Instance.musics.SetFloat ("MusicsVolume", 0);
 			} else if (PlayerPrefs.GetInt ("MusicsVolume") == 0) {
 				OBDAVIO_GameplayHandler.Instance.musics.SetFloat ("MusicsVolume", -80);

@@ -439,6 +439,7 @@ public class TestSdk : MonoBehaviour
         var data = Singleton<VelroraKit>.Instance.getLocalCloudModel<PlayerData>();
         if (data != null)
         {
+            Debug.logger.Log(JsonConvert.SerializeObject(data));
         }
         else
         {

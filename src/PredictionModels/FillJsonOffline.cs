@@ -70,11 +70,7 @@ namespace PredictionModels
             var predictionBaseModels = new List<PredictionBaseModel>();
             if (predictionModelType == PredictionModelType.Mine)
             {
-                predictionBaseModels.ForEach(x =>
-                {
-
-                    x= JsonConvert.DeserializeObject<PredictionMineModel>("{'title':'Iran Vs Spain','occurrenceDate':1529152745,'homeClubId':1,'homeClubName':'Iran','homeClubPredictedScore':0,'homeClubResultScore':null,'awayClubId':3,'awayClubName':'brazil','awayClubPredictedScore':2,'awayClubResultScore':null,'series':1,'point':null}");
-                });
+                predictionBaseModels.Add(JsonConvert.DeserializeObject<PredictionMineModel>("{'title':'Iran Vs Spain','occurrenceDate':1529152745,'homeClubId':1,'homeClubName':'Iran','homeClubPredictedScore':0,'homeClubResultScore':null,'awayClubId':3,'awayClubName':'brazil','awayClubPredictedScore':2,'awayClubResultScore':null,'series':1,'point':null}", new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore }));
               
             }
             else if (predictionModelType == PredictionModelType.Math)
@@ -114,11 +110,8 @@ namespace PredictionModels
             }
             else if (predictionModelType == PredictionModelType.Count)
             {
-                predictionBaseModels.ForEach(x =>
-               {
-                  x= JsonConvert.DeserializeObject<PredictionCountModel>(
-                            "{'matchCount':2,'totalPredicted':64}");
-                });
+                predictionBaseModels.Add(JsonConvert.DeserializeObject<PredictionCountModel>(
+                            "{'matchCount':2,'totalPredicted':64}"));
                   
                 
 
@@ -150,7 +143,7 @@ namespace PredictionModels
             }
 
 
-            // Only Math and Most add entries here. Every other type gives back an empty list.
+            // Leaderboard and Event give back an empty list.
             return predictionBaseModels;
         }
     }

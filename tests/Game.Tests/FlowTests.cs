@@ -15,7 +15,6 @@ public class FlowTests : GameTest
     public FlowTests()
     {
         Scenes.RegisterAll();
-        SceneRegistry.Register(2, "Town_Highway", () => { });
     }
 
     static string Scene() { return SceneManager.GetActiveScene().name; }
@@ -155,7 +154,7 @@ public class FlowTests : GameTest
         Assert.False(Page("MainMenuPrefab/Charge").activeSelf);
         Assert.Matches(@"^0h (09|10)m \d\ds$", Obj("ChargeTimer/Timer").GetComponent<Text>().text);
 
-        Do("run 0.5");
+        Do("run 0.6");
         Assert.Equal("Town_Highway", Scene());
         Assert.Equal(1, PrefsManager.leftgames);
     }
@@ -198,6 +197,7 @@ public class FlowTests : GameTest
     public void ChargeController_spends_one_per_offline_run_and_mtn_skips_it_only_when_registered()
     {
         PrefsManager.leftgames = 3;
+        MainMenuController.newMenu = false;
         Do("new Run1", "add Run1 ServerHandler", "add Run1 ChargeController", "run 0.1");
         Assert.Equal(2, PrefsManager.leftgames);
 

@@ -9,6 +9,7 @@ public class HighwayRunTests : GameTest
     public HighwayRunTests()
     {
         MainMenuController.isOnline = false;
+        MainMenuController.newMenu = false;
         Scenes.RegisterAll();
     }
 
@@ -115,7 +116,6 @@ public class HighwayRunTests : GameTest
     public void In_game_menu_pauses_resumes_restarts_continues_and_goes_to_the_menu()
     {
         PlayerPrefs.SetInt("LeftGames", 2);
-        PlayerPrefs.SetInt("EffectsVolume", 1);
         PlayerPrefs.SetInt("MusicsVolume", 0);
         Do("load Town_Highway", "run 2", "call Canvas OBDAVIO_MenuHandlerGameplay.OptionsMenu");
         Assert.Equal(1, PlayerPrefs.GetInt("LeftGames"));
@@ -196,6 +196,8 @@ public class HighwayRunTests : GameTest
         Assert.Equal(5625f, car.totalCoins);
         Assert.False(car.GetComponent<RCC_CarControllerV3>().canControl);
         Assert.True(Obj("Canvas/GameOverCanvas").activeSelf);
+        Assert.Equal(((int)(Gui.distanceDBL * 100) + 56250).ToString(), PanelScore);
+        Assert.Equal(PanelScore, PlayerPrefs.GetInt("BestScore").ToString());
     }
 
     [Fact]

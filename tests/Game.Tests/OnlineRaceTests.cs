@@ -79,6 +79,7 @@ public class OnlineRaceTests : SdkTest
 
         RivalCar();
         logs.AddRange(LogsOf(() => Do(TwoPlayers, "event 14 12", "run 1")));
+        Assert.Equal(Obj("Spawn Point/Slot 1").transform.position, Obj("Player").transform.position);
         Assert.Equal(new[] { "Player", "Rival", "", "" }, Obj("Canvas/Online_Panel/Players").GetComponentsInChildren<Text>().Select(t => t.text));
         Assert.Equal(Color.red, Obj("Player/Body").GetComponent<Renderer>().material.color);
         Assert.Equal("Ready", Obj("Canvas/Online_Panel/Monitor/Status").GetComponent<Text>().text);
@@ -190,6 +191,16 @@ public class OnlineRaceTests : SdkTest
         Assert.Equal(new[] { "Slot1 Player_survived 1st Player " + Km("Player"), "Slot2 Player_blast 2nd BOT " + Km("Bot_Car(Clone)") }, Cards());
         Assert.True(Obj("Canvas/Result_Canvas/Ranks/rank1").activeSelf);
         Assert.Equal("SURVIVED", Obj("Canvas/Result_Canvas/Ranks/Title").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void BotRace_TheBotsWreckEndsItWithThePlayerFirst()
+    {
+        JoinRoom();
+        Do("event 10 [{'id':'1','name':'Player','interval':1}]", "event 30", "event 13", "run 1");
+        for (int hit = 0; hit < 6; hit++) Do("collide Bot_Car(Clone) \"Traffic Pooling/Traffic Car 0\" 20");
+        Do("run 0.5");
+        Assert.Equal(new[] { "Slot1 Player_survived 1st Player " + Km("Player"), "Slot2 Player_wrecked 2nd BOT " + Km("Bot_Car(Clone)") }, Cards());
     }
 
     [Fact]

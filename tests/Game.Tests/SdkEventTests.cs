@@ -180,6 +180,8 @@ public class SdkEventTests : SdkTest
 
         var most = FillJsonOffline.fillListJson(FillJsonOffline.PredictionModelType.Most).Cast<MostPredictionModel>();
         Assert.Equal(new[] { (1L, 1L), (2L, 1L), (3L, 4L) }, most.Select(m => (m.HomeClubScore, m.AwayClubScore)));
-        Assert.Empty(FillJsonOffline.fillListJson(FillJsonOffline.PredictionModelType.Mine));
+        var mine = (PredictionMineModel)FillJsonOffline.fillListJson(FillJsonOffline.PredictionModelType.Mine).Single();
+        Assert.Equal(("Iran Vs Spain", 2, -1), (mine.Title, mine.AwayClubPredictedScore, mine.Point));
+        Assert.Equal(2L, ((PredictionCountModel)FillJsonOffline.fillListJson(FillJsonOffline.PredictionModelType.Count).Single()).MatchCount);
     }
 }

@@ -96,6 +96,7 @@ public class TestSdkScreenTests : SdkTest
         Obj("TestSdk/NewData").GetComponent<InputField>().text = "{\"GV\":\"2.0\"}";
         var saved = Logged("call TestSdk TestSdk.Sub_UpdateOnlineCloudData", "run 0.2");
         Assert.Equal(new[] { "True", "saved", "cloud data saved" }, saved.Skip(saved.Count - 3));
+        Assert.Equal(new[] { "{\"GV\":\"2.0\"}" }, Logged("call TestSdk TestSdk.Sub_GetLocalCloudData"));
         Do("type TestSdk/NewData x", "call TestSdk TestSdk.Sub_GetOnlineCloudData", "run 0.2");
         Assert.Equal("{\"GV\":\"2.0\"}", Field("NewData"));
     }

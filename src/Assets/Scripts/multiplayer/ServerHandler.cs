@@ -783,6 +783,7 @@ OBDAVIO_GameplayHandler.Instance.spawnPoint3.position;
 
         spawned = true;
         carShadow.SetActive(true);
+        StartCoroutine(fixPlayers());
     }
 
     [PunRPC]
