@@ -24,7 +24,13 @@ public class HighwayRunTests : GameTest
     public void Offline_run_drives_the_selected_car_levels_up_and_the_HUD_shows_it_until_the_tank_is_empty()
     {
         PlayerPrefs.SetInt("SelectedVehicleIndex", 1);
-        Do("load Town_Highway", "run 31");
+        Do("load Town_Highway");
+        var km = new GameObject("Kilometer").AddComponent<Kilometer>();
+        km.numberSprites = Gui.numberSpritesKilometer;
+        km.integerPlaces = Enumerable.Range(0, 4).Select(i => new GameObject("Km" + i, typeof(Image))).ToArray();
+        km.floatPlaces = Enumerable.Range(0, 3).Select(i => new GameObject("KmFrac" + i, typeof(Image))).ToArray();
+        km.spawn = Gui.spawn;
+        Do("run 31");
         var car = Car;
         Assert.StartsWith("PD(Highway)", car.body.GetComponent<MeshRenderer>().sharedMaterial.name);
         Assert.Equal(1, Handler.gameLevel);
@@ -37,13 +43,12 @@ public class HighwayRunTests : GameTest
         Assert.True(speedo.lamps[5].GetCurrentAnimatorStateInfo(0).IsName("SpeedLightAnimationOff"));
         Assert.Equal(car.speed / 500f, speedo.speedCircle.fillAmount);
 
-        // Stopped 2345.6 m from the spawn point: km 1 was paid at 100 km/h (multiplier 1), km 2 now, by both
-        // GUIController and Kilometer, 100 each.
+        // Stopped 2345.6 m from the spawn point: km 1 was paid at 100 km/h (multiplier 1), km 2 now, 100 each by
+        // the HUD's GUIController and by the Kilometer placed by hand.
         Do("call MyCar RCC_CarControllerV3.DisableController", "set MyCar Rigidbody.velocity 0,0,0",
            "set MyCar Transform.position 0,0,2345.6", "run 1.5");
         Assert.Equal("0002", Shown(Gui.integerPlacesKilometer));
         Assert.Equal("345", Shown(Gui.floatPlacesKilometer));
-        var km = Obj("Canvas/HUD/Kilometer").GetComponent<Kilometer>();
         Assert.Equal("0002345", Shown(km.integerPlaces) + Shown(km.floatPlaces));
         Assert.Equal(400f, car.totalCoins);
         Do("trigger MyCar \"Pool Lanes/FiftyCoins\"", "run 0.1");

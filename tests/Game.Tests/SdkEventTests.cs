@@ -56,6 +56,8 @@ public class SdkEventTests : SdkTest
 
         var ev = manager.events.Single();
         Assert.Equal(cup, ev.eventId);
+        Assert.Equal("World Cup", ev.Title);
+        Assert.Equal(new[] { "Iran", "Spain" }, ev.fullInfo.Clubs.Select(c => c.Title));
         Assert.Equal(new[] { iran, spain }, ev.fullInfo.Clubs.Select(c => c.Id));
         Assert.Equal(cup, ev.fullInfo.Clubs[0].eventId);
         Assert.Equal(match, ev.fullInfo.Matchs.Single().Id);
