@@ -95,7 +95,7 @@ namespace UnityEngine
 
         internal override void EngineFrame(float deltaTime)
         {
-            if (!enabled || current == null || current.motion == null || states.Count == 0) return;
+            if (!enabled || current == null || current.motion == null) return;
             stateTime += deltaTime;
             if (stateTime >= current.motion.length) Play(states[0].name);
         }
