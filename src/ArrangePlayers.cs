@@ -174,6 +174,7 @@ public class ArrangePlayers : Photon.MonoBehaviour {
         switch (ServerHandler.instance.players.Count) {
             case 1:
                 // A lone player sits at the centre, x = 0, with no ranking.
+                sortPlayers();
                 creatingPlayer(0, yPosition, sortedPosID[0]);
                 exitedPlayers();
                 break;
@@ -223,8 +224,8 @@ public class ArrangePlayers : Photon.MonoBehaviour {
 
     /// <summary>
     /// Maps the trailing car linearly from +230 at spawn to -230 level with the leader. Example:
-    /// leader 100 ahead of spawn and bot 25 ahead gives 230 - 0.25 * 460 = 115. Division by zero
-    /// while the leader is still at spawn.
+    /// leader 100 ahead of spawn and bot 25 ahead gives 230 - 0.25 * 460 = 115. While the leader
+    /// is still at spawn the trailing car stays at +230.
     /// </summary>
     private float posPlayer_BOT() {
         float pos = 0f;
@@ -237,7 +238,7 @@ public class ArrangePlayers : Photon.MonoBehaviour {
 
         float posPlayer = RoadManager.instance.getsecondCar().transform.position.z - OBDAVIO_GameplayHandler.Instance.spawnPoint.transform.position.z;
 
-        pos = 230f - (posPlayer / distanceFromMiddle) * 460f;
+        pos = distanceFromMiddle == 0f ? 230f : 230f - (posPlayer / distanceFromMiddle) * 460f;
 
         return pos;
     }

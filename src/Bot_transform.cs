@@ -75,19 +75,19 @@ public class Bot_transform : MonoBehaviour {
     }
     /// <summary>
     /// Polls every frame seconds by starting a fresh copy of itself. The lane counts as reached
-    /// within 1.5 units of destination.x, measured in world x.
+    /// within 1.5 units of destination.x, measured in local x.
     /// </summary>
     IEnumerator StopCar(string side, Vector3 destination) {
         yield return new WaitForSeconds(frame);
         bool stop = false;
         bool backRight = false;
         if (side == "Left") {
-            if (transform.position.x <= destination.x+1.5f) {
+            if (transform.localPosition.x <= destination.x+1.5f) {
                 stop = true;
                 backRight = true;
             }
         }
-        else if (transform.position.x >= destination.x-1.5f) {
+        else if (transform.localPosition.x >= destination.x-1.5f) {
             stop = true;
         }
         if (stop) {

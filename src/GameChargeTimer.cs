@@ -145,7 +145,8 @@ public class GameChargeTimer : MonoBehaviour
 		ulong diff;
         DateTime now = DateTime.Now;
         // Ticks are 100 ns, so TicksPerMillisecond is 10000.
-        diff = ((ulong)now.Ticks - lastChestOpen);
+        // A clock set back before the last charge counts as no time passed.
+        diff = (ulong)now.Ticks > lastChestOpen ? (ulong)now.Ticks - lastChestOpen : 0;
         ulong diff2 = diff / TimeSpan.TicksPerMillisecond;
 
         //time counting backwards
@@ -216,7 +217,13 @@ public class GameChargeTimer : MonoBehaviour
     {
         if(PrefsManager.lastOperator != "mtn")
         {
-            PrefsManager.leftgames++;
+            if (PrefsManager.leftgames < 6)
+                PrefsManager.leftgames++;
+            if (PrefsManager.leftgames == 6)
+            {
+                chargeIsFull = true;
+                chargeTimer.text = string.Empty;
+            }
             setChargeQuantity();
         }
     }
@@ -263,7 +270,7 @@ public class GameChargeTimer : MonoBehaviour
             }
             ulong diff;
             DateTime dateTimeNow = DateTime.Now;
-            diff = ((ulong)dateTimeNow.Ticks - lastChestOpen);
+            diff = (ulong)dateTimeNow.Ticks > lastChestOpen ? (ulong)dateTimeNow.Ticks - lastChestOpen : 0;
             ulong diff2 = diff / TimeSpan.TicksPerMillisecond;
             float second = (float)(timeToWait - diff2) / 1000f;
             string time = string.Empty;
@@ -282,7 +289,7 @@ public class GameChargeTimer : MonoBehaviour
         {
             ulong diff;
             DateTime dateTimeNow = DateTime.Now;
-            diff = ((ulong)dateTimeNow.Ticks - lastChestOpen);
+            diff = (ulong)dateTimeNow.Ticks > lastChestOpen ? (ulong)dateTimeNow.Ticks - lastChestOpen : 0;
             ulong timetoWaitTotal = Convert.ToUInt64(timeToWait * TimeSpan.TicksPerMillisecond);
             //	Time To Get PER CHEST
             if (timetoWaitTotal < diff)

@@ -275,7 +275,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			for (int i = 0; i < ServerHandler.instance.players.Count; i++) {
 				// Each distance is cut to whole kilometres, so gaps under 1 km from spawn send 0.
 				// Every player id must be a key in playersArray.
-				gameover.distances.Add (System.Convert.ToInt32(DistanceCounter (ServerHandler.instance.playersArray [ServerHandler.instance.players [i].id])));
+				gameover.distances.Add ((int)DistanceCounter (ServerHandler.instance.playersArray [ServerHandler.instance.players [i].id]));
 				gameover.iDs.Add (ServerHandler.instance.players [i].id);
 			}
 			gameover.gm = go;
@@ -685,10 +685,10 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 					activeWave();
 				}
 			}
+			// The coroutine restarts itself while the wave is on and ends with it, as
+			// detectingChangeRank does, so each wave runs one polling chain.
+			StartCoroutine (detectingChangeRank_BOT(botPosition,myPosition));
 		}
-		// The coroutine restarts itself with no end, so it keeps running until stopWave stops
-		// every coroutine on this object.
-		StartCoroutine (detectingChangeRank_BOT(botPosition,myPosition));
 	}
 
 

@@ -21,7 +21,7 @@ public class Rank : MonoBehaviour {
     }
 
     /// <summary>
-    /// Rank 0 and -1 both show the first-place marker; -1 also picks the SURVIVED title.
+    /// Rank 1 and -1 both show the first-place marker; -1 also picks the SURVIVED title.
     /// </summary>
     public void setRanking(int rank, int type)
     {
@@ -29,7 +29,7 @@ public class Rank : MonoBehaviour {
         // visible.
         switch(rank)
         {
-            case 0:
+            case 1:
                 rank1.SetActive(true);
                 RankLetter1.SetActive(true);
                 break;

@@ -72,6 +72,7 @@ public class ResultPageManager : MonoBehaviour
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
     }
@@ -152,11 +153,11 @@ public class ResultPageManager : MonoBehaviour
         }
         else
         {
-            // In bot mode the local player's rank is set directly. The first argument is 0 when
+            // In bot mode the local player's rank is set directly. The first argument is 1 when
             // the bot lost and 2 otherwise. The second argument is -1 or the kindLoose code.
             if (ServerHandler.instance.botLost)
             {
-                Rank.instance.setRanking(0, -1);
+                Rank.instance.setRanking(1, -1);
             }
             else
             {
@@ -505,9 +506,8 @@ public class ResultPageManager : MonoBehaviour
             player.transform.GetChild(0).transform.GetChild(3).GetComponent<RawImage>().texture = AvatarClass.Base64ToTexture2D(players[i].avatar);
             player.transform.localScale = new Vector3(1, 1, 1);
 
-            // The check uses the first active player for every card, so either all active cards
-            // are colorized or none.
-            if (players[0].playerId == PhotonNetwork.player.ID)
+            // Only the local player's card is colorized.
+            if (players[i].playerId == PhotonNetwork.player.ID)
             {
                 colorizePlayer(player);
             }

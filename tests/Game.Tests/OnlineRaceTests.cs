@@ -108,6 +108,22 @@ public class OnlineRaceTests : SdkTest
         Assert.Equal((1, score, score), (Saved("OnlineRunTries"), Saved("OnlineTotalScore"), Saved("OnlineScore")));
         Assert.Equal(GUIController.instance.distanceDBL, UserDataInit.instance.totalDistOnline, 5);
         Assert.DoesNotContain(logs, l => l.Contains("ArgumentOutOfRange"));
+
+        Do("event 27 [0,0]");
+        Assert.True(Obj("Canvas/Result_Canvas/Ranks/rank1").activeSelf && Obj("Canvas/Result_Canvas/Ranks/RankLetter1").activeSelf);
+    }
+
+    [Fact]
+    public void OnlineRace_TheRoomTimerStopsAtStartAndALonePlayerSitsAtTheBarsCentre()
+    {
+        JoinRoom();
+        Do("run 1.5", "event 17 start");
+        int left = ServerHandler.instance.timerQuantity;
+        Do("event 10 [{'id':'1','name':'Player','interval':1}]", "run 3");
+        Assert.Equal(left, ServerHandler.instance.timerQuantity);
+
+        Do("event 13", "run 0.5");
+        Assert.Equal(0f, Obj("Canvas/rankUi/Player").transform.localPosition.x);
     }
 
     [Fact]
@@ -182,6 +198,18 @@ public class OnlineRaceTests : SdkTest
     }
 
     [Fact]
+    public void BotRace_ALaneChangeIsMeasuredInTheBotsParent()
+    {
+        Do("load Town_Highway", "new Lane", "set Lane Transform.position 10,0,0", "new Lane/Left", "set Lane/Left Transform.eulerAngles 0,-20,0",
+           "new Lane/Right", "set Lane/Right Transform.eulerAngles 0,20,0", "new Lane/Bot", "new Lane/Bot/Wheel", "add Lane/Bot Rigidbody",
+           "add Lane/Bot Bot_transform", "set Lane/Bot Bot_transform.wheelModels Lane/Bot/Wheel", "set Lane/Bot Bot_transform.Left Lane/Left",
+           "set Lane/Bot Bot_transform.Right Lane/Right", "run 0.1", "call Lane/Bot Bot_transform.TurningTo 3,0,0", "run 1");
+        var bot = Obj("Lane/Bot").transform;
+        Assert.InRange(bot.localPosition.x, 1.5f, 3f);
+        Assert.Equal(0f, bot.eulerAngles.y, 3);
+    }
+
+    [Fact]
     public void BotRace_WhenTheBotLosesTheWaveThePlayerIsFirst()
     {
         JoinRoom();
@@ -248,6 +276,8 @@ public class OnlineRaceTests : SdkTest
            + "'IDs':['2','3'],'distances':[9,8]}", "run 0.5");
         Assert.Equal(new[] { "Slot1 Player_inGame 1st Rival 9", "Slot2 Player_inGame 2nd Third 8", "Slot4 Player_Feul 3rd Player 4" }, Cards());
         int score = RoundScore();
+        // A second page that wakes is dropped and leaves the shown one in charge of the rebuild.
+        Do("active \"Audio Sources\" on", "active \"Audio Sources/MatchMakingMusic\" on", "new Copy", "add Copy ResultPageManager", "run 0.1");
 
         Do("event 11 {'playerData':{'id':'2','name':'Rival','type':2,'distance':6,'players':[{'id':'3','name':'Third'}]},'blowUP':true,'IDs':['3'],'distances':[10]}", "run 0.5");
         Assert.True(rival.transform.Find("ExplosionEffect").gameObject.activeSelf);

@@ -315,4 +315,19 @@ public class UiBehaviourTests : GameTest
         Assert.Equal("", TimerText());
         Assert.All(IconSprites(), s => Assert.Equal("charge/on", s));
     }
+
+    [Fact]
+    public void GameChargeTimer_recharge_stops_at_six_and_the_next_spend_waits_a_full_round()
+    {
+        SaveCharges(4, 1000f, 0);
+        PlaceChargeTimer(1000f);
+
+        for (int i = 0; i < 3; i++) Do("call Charges GameChargeTimer.RechargeGame");
+        Assert.Equal(6, PlayerPrefs.GetInt("LeftGames"));
+
+        Thread.Sleep(1200);
+        PrefsManager.leftgames--;
+        Do("run 0.02");
+        Assert.Equal(5, PlayerPrefs.GetInt("LeftGames"));
+    }
 }

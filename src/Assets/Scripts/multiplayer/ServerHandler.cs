@@ -172,7 +172,8 @@ public class ServerHandler : Photon.PunBehaviour
         }
         timerQuantity--;
 
-        StartCoroutine(roomTimer(1));
+        TimerCourotine = roomTimer(1);
+        StartCoroutine(TimerCourotine);
     }
 
     public void raiseToServer(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options = null)
@@ -351,7 +352,7 @@ public class ServerHandler : Photon.PunBehaviour
                 {
                     if (players[i].id != senderIDSDIS.ToString())
                     {
-                        gameOverAndDistances.distances.Add(Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(instance.playersArray[players[i].id])));
+                        gameOverAndDistances.distances.Add((int)OBDAVIO_GameplayHandler.Instance.DistanceCounter(instance.playersArray[players[i].id]));
                         gameOverAndDistances.iDs.Add(players[i].id);
                     }
                 }
@@ -631,7 +632,7 @@ public class ServerHandler : Photon.PunBehaviour
         System.DateTime date1 = System.DateTime.Now;
 
         Random.seed = date1.Millisecond;
-        int position = Random.Range(0, radar.Count - 1);
+        int position = Random.Range(0, radar.Count);
         int radarPos = radar[position];
         radar.RemoveAt(position);
         savedPosRadar.Add(radarPos);
