@@ -81,7 +81,7 @@ public class Boost : MonoBehaviour {
     /// </summary>
     public void Changer()
     {
-        Mathf.Clamp(counter, 0, 19);
+        counter = Mathf.Clamp(counter, 0, 19);
 
         if (OBDAVIO_PlayerHandler.Instance.boost >= 3)
         {
@@ -217,14 +217,18 @@ public class Boost : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// 200 steps of 0.005 remove 1.0 of volume. At a step of 0.01 s this takes at least 2 s.
+	/// 200 steps of 0.005 remove 1.0 of volume. At a step of 0.01 s this takes at least 2 s. Then
+	/// the sound stops and gets its volume back for the next boost.
 	/// </summary>
 	IEnumerator FadeOutMusic(AudioSource audio, float timeStep)
 	{
+		float startVolume = audio.volume;
 		for (float i = 1.0f; i <= 200; ++i)
 		{
 			audio.volume -= .005f;
 			yield return new WaitForSeconds(timeStep);
 		}
+		audio.Stop();
+		audio.volume = startVolume;
 	}
 }

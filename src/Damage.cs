@@ -23,7 +23,7 @@ public class Damage : MonoBehaviour {
         {
             // Light smoke is swapped for heavy smoke rather than shown together with it.
             damageSmoke1.SetActive(false);
-            damageSmoke1.GetComponentInChildren<ParticleSystem>(true).Play(false);
+            damageSmoke1.GetComponentInChildren<ParticleSystem>(true).Stop();
             damageSmoke2.SetActive(true);
             damageSmoke2.GetComponentInChildren<ParticleSystem>().Play(true);
         }

@@ -40,10 +40,13 @@ public class DamagedCarSpawner : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clears the static field so that a spawner in a later scene can register in Awake.
+    /// Clears the static field so that a spawner in a later scene can register in Awake; a second
+    /// spawner that destroyed itself leaves the first one registered.
     /// </summary>
     void OnDestroy() {
-        instance = null;
+        if (instance == this) {
+            instance = null;
+        }
     }
 
 	/// <summary>

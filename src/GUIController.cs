@@ -82,7 +82,7 @@ public class GUIController : MonoBehaviour
 		if (instance != null) 
 		{
 			Destroy (gameObject);
-		
+			return;
 		}
 
 		instance = this;
@@ -146,16 +146,16 @@ public class GUIController : MonoBehaviour
 
     /// <summary>
     /// Right-aligns the digits into five slots: 42 gives inc 3, slots 3 and 4 show 4 and 2, and
-    /// slots 0 to 2 show the zero sprite. The value must be 0..99999, or inc goes negative or a '-'
-    /// reaches int.Parse.
+    /// slots 0 to 2 show the zero sprite. The value is first clamped to 0..99999, so 123456 shows
+    /// 99999.
     /// </summary>
     public void UpdateScore(int integerDistancePara)
     {
         
+        integerDistancePara = Mathf.Clamp(integerDistancePara, 0, maxIntegerDistanceScore);
         // Shares the digit buffer with the two distance methods; each call overwrites it.
         arrayNumbersKilometer = integerDistancePara.ToString().ToCharArray();
         int inc = 5 - arrayNumbersKilometer.Length;
-        Mathf.Clamp(integerDistancePara, 0, maxIntegerDistanceScore);
 
         for (int i = 0; i < arrayNumbersKilometer.Length; i++)
         {
@@ -282,13 +282,13 @@ public class GUIController : MonoBehaviour
         if (speedometerSpeed / 20 < counter)
         {
            
-                lamps[counter].enabled = false;
+                lamps[counter - 1].enabled = false;
                 counter--;
         }
 
     }
     /// <summary>
-    /// Lights only the lamp for the current 20-wide band: 20..40 lamp 0, up to above 340 lamp 16.
+    /// Lights only the lamp for the current 20-wide band: 20..40 lamp 0, up to 340 and above lamp 16.
     /// Below 20 no lamp is lit.
     /// </summary>
     private void SpriteChanger()
@@ -446,7 +446,7 @@ public class GUIController : MonoBehaviour
             lamps[15].enabled = false;
         }
 
-        if (speedometerSpeed > 340)
+        if (speedometerSpeed >= 340)
         {
             lamps[16].enabled = true;
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 
@@ -18,6 +19,9 @@ public class HighwayObjectsController : MonoBehaviour
     [HideInInspector] public GameObject _chunks;
     [HideInInspector] public GameObject[] _gauges;
 
+    // What the switched-off flags hid; GameObject.Find cannot find it again once it is inactive.
+    private readonly List<GameObject> hidden = new List<GameObject>();
+
     // Update is called once per frame
     void Update()
     {
@@ -29,6 +33,7 @@ public class HighwayObjectsController : MonoBehaviour
         /*~~~~~~~~~ HOLES CHECK ~~~~~~~~~*/
         if (holes)
         {
+            Show("obstacle");
             // GameObject.Find returns only active objects and the first match.
             for (int i = 0; i < 10; i++)
             {
@@ -55,12 +60,12 @@ public class HighwayObjectsController : MonoBehaviour
                 GameObject holeParent1 = GameObject.Find("obstacle");
                 if (holeParent != null)
                 {
-                    GameObject.Find("obstacle")?.SetActive(false);
+                    Hide(GameObject.Find("obstacle"));
 
                 }
                 if (holeParent1 != null)
                 {
-                    GameObject.Find("obstacle")?.SetActive(false);
+                    Hide(GameObject.Find("obstacle"));
 
                 }
 
@@ -73,6 +78,8 @@ public class HighwayObjectsController : MonoBehaviour
         /*~~~~~~~~~ SMOKE CHECK ~~~~~~~~~*/
         if (smokes)
         {
+            Show("ps_fire");
+            Show("ps_Smoke");
             for (int i = 0; i < 10; i++)
             {
                 GameObject smokeFire = GameObject.Find("ps_fire");
@@ -96,11 +103,11 @@ public class HighwayObjectsController : MonoBehaviour
                 GameObject smoke = GameObject.Find("ps_Smoke");
                 if (smokeFire != null)
                 {
-                    GameObject.Find("ps_fire").gameObject.SetActive(false);
+                    Hide(GameObject.Find("ps_fire"));
                 }
                 if (smoke != null)
                 {
-                    GameObject.Find("ps_Smoke").gameObject.SetActive(false);
+                    Hide(GameObject.Find("ps_Smoke"));
                 }
             }
         }
@@ -110,6 +117,7 @@ public class HighwayObjectsController : MonoBehaviour
         GameObject plantsParent = GameObject.Find("Plants");
         if (plants)
         {
+            Show("Plants");
             for (int i = 0; i < 10; i++)
             {
                 if (plantsParent != null)
@@ -124,7 +132,7 @@ public class HighwayObjectsController : MonoBehaviour
             {
                 if (plantsParent != null)
                 {
-                    GameObject.Find("Plants")?.SetActive(false);
+                    Hide(GameObject.Find("Plants"));
                 }
             }
         }
@@ -159,5 +167,23 @@ public class HighwayObjectsController : MonoBehaviour
             }
         }
         /*~~~~~~~~~ GAUGES CHECK ~~~~~~~~~*/
+    }
+
+    void Hide(GameObject go)
+    {
+        if (go != null)
+        {
+            go.SetActive(false);
+            hidden.Add(go);
+        }
+    }
+
+    void Show(string name)
+    {
+        foreach (GameObject go in hidden.FindAll(h => h != null && h.name == name))
+        {
+            go.SetActive(true);
+        }
+        hidden.RemoveAll(h => h == null || h.name == name);
     }
 }

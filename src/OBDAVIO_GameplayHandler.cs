@@ -365,6 +365,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			yield return new WaitForSeconds (5f);
 
 			StartCoroutine (FadeOutMusic (stateGameover, 0.025f));
+			stateGameoverLoop.Play ();
 			StartCoroutine (FadeInMusic (stateGameoverLoop, 0.02f));
 			
 			// Event 12 sends this player's id and stops the rank list; only when the network flag

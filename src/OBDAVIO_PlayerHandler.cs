@@ -184,8 +184,8 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The setter is ignored while damageFlag is set, so after one change every further change
-	/// (damage or repair) is dropped until Update clears the flag five seconds later.
+	/// The setter is ignored while damageFlag is set, so after one change every further damage is
+	/// dropped until Update clears the flag five seconds later; RepairCar clears it first.
 	/// </summary>
 	public int Health
 	{
@@ -325,6 +325,11 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 	/// </summary>
 	private void EnergyConsumption()
 	{
+		// The tank is static, so in multiplayer only the local car (named carName) drains it.
+		if (ServerHandler.instance.multiplayer && base.name != ServerHandler.instance.carName)
+		{
+			return;
+		}
 		totalEnergy -= Time.deltaTime * energyConsumption * Mathf.Lerp(0f, 1f, speed / 60f);
 		if (totalEnergy < 0f)
 		{
@@ -441,10 +446,10 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 		}
 		if (col.CompareTag("Barrel"))
 		{
-			// Setting Health-- goes through the setter, so a barrel hit within five seconds of
+			// DamageCar lowers Health through the setter, so a barrel hit within five seconds of
 			// earlier damage costs no health.
 			barrelExplosion.Play();
-			Health--;
+			DamageCar();
 			return;
 		}
 		if (col.CompareTag("Battery"))
@@ -774,9 +779,10 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			repairBoost++;
 			if (repairBoost == 5)
 			{
+				damageFlag = false;
 				Health = 6;
 				damageSmoke2.SetActive(false);
-				damageSmoke2.GetComponentInChildren<ParticleSystem>(true).Play(false);
+				damageSmoke2.GetComponentInChildren<ParticleSystem>(true).Stop();
 				repairCar = false;
 				repairBoost = 0;
 			}
@@ -869,7 +875,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 		if (Health < 3)
 		{
 			damageSmoke1.SetActive(false);
-			damageSmoke1.GetComponentInChildren<ParticleSystem>(true).Play(false);
+			damageSmoke1.GetComponentInChildren<ParticleSystem>(true).Stop();
 			damageSmoke2.SetActive(true);
 			damageSmoke2.GetComponentInChildren<ParticleSystem>().Play();
 			if (Health == 2)

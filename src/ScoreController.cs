@@ -32,11 +32,12 @@ public class ScoreController : MonoBehaviour {
 
     public void UpdateScore(int integerDistancePara)
     {
+        integerDistancePara = Mathf.Clamp(integerDistancePara, 0, maxIntegerDistance);
         arrayNumbers = integerDistancePara.ToString().ToCharArray();
         // Right-aligns: 345 fills the last three places and the first two get the zero sprite,
-        // giving 00345. integerSprites must be indexed by digit, and at most five digits fit.
+        // giving 00345. integerSprites must be indexed by digit, and values are clamped to the five
+        // digits that fit.
         int zeroArrayQuantity = 5 - arrayNumbers.Length;
-        Mathf.Clamp(integerDistancePara, 0, maxIntegerDistance);
 
         for (int i = 0; i < arrayNumbers.Length; i++)
         {

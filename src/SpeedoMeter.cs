@@ -240,8 +240,8 @@ public class SpeedoMeter : MonoBehaviour
             lamps[15].GetComponent<Animator>().Play("SpeedLightAnimationOff");
         }
 
-        // The last lamp covers everything above 340 with no upper bound.
-        if (speedometerSpeed > 340)
+        // The last lamp covers everything from 340 up with no upper bound.
+        if (speedometerSpeed >= 340)
         {
             lamps[16].GetComponent<Animator>().Play("SpeedLightAnimationOn");
         }

@@ -245,15 +245,16 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void HighwayObjectsController_ChunksAndGaugesComeBackWhenSwitchedOnAgain()
+    public void HighwayObjectsController_EverythingComesBackWhenSwitchedOnAgain()
     {
-        Do("new Chunks", "new Gauge1", "new Road", "add Road HighwayObjectsController",
-           "set Road HighwayObjectsController._chunks Chunks", "set Road HighwayObjectsController._gauges Gauge1",
-           "set Road HighwayObjectsController.chunks false", "set Road HighwayObjectsController.gauges false", "run 0.1",
-           "set Road HighwayObjectsController.chunks true", "set Road HighwayObjectsController.gauges true", "run 0.02");
+        var flags = new[] { "holes", "smokes", "plants", "chunks", "gauges" };
+        Do("new Chunks", "new Gauge1", "new obstacle", "new ps_fire", "new ps_Smoke", "new Plants", "new Road", "add Road HighwayObjectsController",
+           "set Road HighwayObjectsController._chunks Chunks", "set Road HighwayObjectsController._gauges Gauge1");
+        Do(flags.Select(f => "set Road HighwayObjectsController." + f + " false").Append("run 0.1").ToArray());
+        Assert.False(Obj("Plants").activeSelf);
+        Do(flags.Select(f => "set Road HighwayObjectsController." + f + " true").Append("run 0.02").ToArray());
 
-        Assert.True(Obj("Chunks").activeSelf);
-        Assert.True(Obj("Gauge1").activeSelf);
+        Assert.All(Engine.Roots(), r => Assert.True(r.activeSelf));
     }
 
     [Fact]

@@ -99,6 +99,11 @@ public class HighwayRunTests : GameTest
         Do("run 20");
         Assert.True(pickup.GetComponent<BoxCollider>().enabled);
         Assert.InRange(pickup.transform.position.z - car.transform.position.z, 1480f, 1500f);
+
+        for (int i = 0; i < 3; i++) Do("trigger MyCar \"Pool Lanes/Boost\"");
+        Do("call Canvas/HUD/Boost Boost.OnClickBoostKey", "run 0.1");
+        Assert.True(car.carBoost.isPlaying);
+        Assert.Equal(1f, car.carBoost.volume);
     }
 
     [Fact]
@@ -240,11 +245,17 @@ public class HighwayRunTests : GameTest
         Assert.Equal("burnt body", car.body.GetComponent<Renderer>().material.mainTexture.name);
         Assert.True(Obj("Canvas/GameOverCanvas/GameOverImg").activeSelf);
         Assert.Equal(PlayerPrefs.GetInt("BestScore").ToString(), PanelScore);
+        Do("run 5.5");
+        Assert.True(Handler.stateGameoverLoop.isPlaying);
 
         Do("load Town_Highway", "run 6", "collide MyCar \"DamagedCarSpawner/Chunk 0\" 20", "run 0.1");
         Assert.True(Car.explosionEffect.activeSelf);
         Assert.True(Handler.isGameover);
         Assert.True(Obj("Canvas/GameOverCanvas/GameOverImg").activeSelf);
+
+        Do("load Town_Highway", "run 6", "set MyCar OBDAVIO_PlayerHandler.health 1", "trigger MyCar \"Pool Lanes/Barrel\"", "run 0.1");
+        Assert.True(Car.explosionEffect.activeSelf);
+        Assert.True(Handler.isGameover);
     }
 
     [Fact]
@@ -300,6 +311,58 @@ public class HighwayRunTests : GameTest
         Assert.Equal(third.ToString(), PanelBest);
         Assert.Equal(third, PlayerPrefs.GetInt("BestScore"));
         Assert.Equal(coins, PlayerPrefs.GetFloat("PlayerCoins"));
+    }
+
+    [Fact]
+    public void The_HUD_shows_a_score_past_99999_as_99999()
+    {
+        Do("load Town_Highway", "run 4", "set MyCar OBDAVIO_PlayerHandler.totalCoins 123456", "run 0.1");
+        Assert.Equal("99999", Shown(Gui.integerPlacesScore));
+        Assert.Equal("99999", Shown(Obj("Canvas/HUD/Score").GetComponent<ScoreController>().integerPlaces));
+    }
+
+    [Fact]
+    public void A_second_HUD_or_chunk_spawner_leaves_the_first_one_the_instance()
+    {
+        Do("load Town_Highway", "run 1", "new GUI2", "add GUI2 GUIController", "new Spawner2", "add Spawner2 DamagedCarSpawner", "run 0.1");
+        Assert.Same(Gui, GUIController.instance);
+        Assert.Same(Obj("DamagedCarSpawner").GetComponent<DamagedCarSpawner>(), DamagedCarSpawner.instance);
+    }
+
+    [Fact]
+    public void GUIController_lamps_all_go_out_when_the_speed_drops_to_0()
+    {
+        var gui = new GameObject("Gui").AddComponent<GUIController>();
+        gui.lamps = Enumerable.Range(0, 17).Select(i => new GameObject("Lamp" + i).AddComponent<Image>()).ToArray();
+        foreach (var lamp in gui.lamps) lamp.enabled = false;
+        gui.speedometerSpeed = 50f;
+        for (int i = 0; i < 3; i++) gui.Changer();
+        gui.speedometerSpeed = 0f;
+        for (int i = 0; i < 3; i++) gui.Changer();
+        Assert.All(gui.lamps, l => Assert.False(l.enabled));
+    }
+
+    [Fact]
+    public void In_an_online_race_a_rivals_car_leaves_the_local_tank_alone()
+    {
+        MainMenuController.isOnline = true;
+        PhotonNetwork.ResetLoopback();
+        try
+        {
+            Do("load Town_Highway", "run 0.1", "call Canvas/Online_Panel/Run RunCancleCommand.click", "run 0.1", "event 28 1");
+            // The rival's car as Photon places it here: a copy of the same prefab, handler and all.
+            Object.Instantiate(Resources.Load<GameObject>("Rebel_Org_multiplayer")).GetComponent<PhotonView>().viewID = 2001;
+            Do("event 10 [{'id':'1','name':'Player','interval':1},{'id':'2','name':'Rival','interval':2}]",
+               "event 14 12", "run 1", "event 13", "run 4", "event 29");
+            float tank = OBDAVIO_PlayerHandler.totalEnergy;
+            Do("run 5");
+            Assert.Equal(5f, tank - OBDAVIO_PlayerHandler.totalEnergy, 1);
+        }
+        finally
+        {
+            MainMenuController.isOnline = false;
+            PhotonNetwork.ResetLoopback();
+        }
     }
 
     [Fact]
