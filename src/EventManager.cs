@@ -79,6 +79,8 @@ public class EventManager
         // A null list from the server adds nothing and keeps the existing cache.
         if (soccerEvents != null)
         {
+            // The fresh list replaces the events of an earlier call.
+            events.Clear();
             foreach (EventResponseBase soccerEvent in soccerEvents)
             {
                 // eventId must be set before the steps below, because GetFullInfo copies it onto
@@ -88,8 +90,6 @@ public class EventManager
                 soccerEvent.SaveIntoCache();
                 soccerEvent.GetBannersTexture(rbc.ChildRBC, soccerEvent.SaveIntoCache);
                 rbc.PutIntoChild(soccerEvent.GetFullInfo(rbc.ChildRBC, false));
-                // events is appended to and never cleared here, so calling this more than once
-                // adds the same event again.
                 events.Add(soccerEvent);
             }
         }

@@ -25,8 +25,9 @@ public class EventResponseBase : EventMatchBaseClass
                 NullValueHandling = NullValueHandling.Ignore,
                 MissingMemberHandling = MissingMemberHandling.Ignore
             });
-        // extra is only assigned when Description is non-empty, so an event with no Description
-        // and no earlier extra reaches this line with extra still null.
+        // An event with no Description, and no earlier extra, gets empty extra data for its dates.
+        if (extra == null)
+            extra = new EventExtraData();
         extra.StartDate = DateTimeUtility.UnixTimeStampToDateTime((double)StartedAt);
         extra.EndDate = DateTimeUtility.UnixTimeStampToDateTime((double)EndedAt);
     }
@@ -182,9 +183,8 @@ public class EventClubClass : BaseEventClubClass
 
     public override void GetDefaultTextureBanner(EncodedBanner banner)
     {
-        // Reads extra without a null check. extra is null when SetExtra found an empty
-        // Description.
-        if (extra.puckId != -1)
+        // extra is null when SetExtra found an empty Description, which means no puck.
+        if (extra != null && extra.puckId != -1)
         {
             string defaultPuck = string.Empty;
             switch (banner.type)

@@ -136,10 +136,10 @@ public abstract class IParameter
             IParameter[] array = new IParameter[localValueTemp.Count];
             for (int i = 0; i < array.Length; i++)
             {
-                // Children are named by position rather than item Id, and the name uses the enum,
-                // ignoring any string name.
-                array[i] = new Parameter<object>($"{parameter}_{i}", IsJson);
-                array[i].SetUpdateValue(localValueTemp[i], operation);
+                // Children are named "name_id" by item Id, and the name uses the enum, ignoring
+                // any string name.
+                array[i] = new Parameter<object>($"{parameter}_{localValueTemp[i].Id}", IsJson);
+                array[i].SetUpdateValue(localValueTemp[i].Value, operation);
                 array[i].ParentParameter = this;
                 array[i].SetEventId(eventId);
             }

@@ -825,8 +825,9 @@ public class TestSdk : MonoBehaviour
             Debug.logger.Log(string.Format("Id:{4} - UserName:{3} - NickName:{0} - FriendState:{1} - YouReqed:{2}", item.Nickname, item.FreindState, item.YouRequested, item.Username, item.Id));
         }
 
-        // response.Count - 1 is the last index. For an empty list it is -1, which throws
-        // ArgumentOutOfRangeException.
+        // response.Count - 1 is the last index. An empty list leaves the fields as they are.
+        if (response.Count == 0)
+            return;
         FriendReqUserName.text = response[response.Count - 1].Username;
         FriendUserId.text = response[response.Count - 1].Id.ToString();
         BlockUserId.text = response[response.Count - 1].Id.ToString();
@@ -899,12 +900,13 @@ public class TestSdk : MonoBehaviour
     #endregion
     #region << Event >>
     /// <summary>
-    /// Only the first event's CreatedAt is logged. An empty list throws at response[0].
+    /// Only the first event's CreatedAt is logged, when there is one.
     /// </summary>
     private void GetAllEventCallback(bool status, List<EventResponseBase> response, string error_message, int code)
     {
         Debug.logger.Log(status);
-        Debug.logger.Log(response[0].CreatedAt);
+        if (response != null && response.Count > 0)
+            Debug.logger.Log(response[0].CreatedAt);
         Debug.logger.Log(error_message);
     }
 

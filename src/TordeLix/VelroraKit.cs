@@ -150,8 +150,7 @@ namespace TordeLix
         /// </summary>
         private Texture2D CalculateCircleTexture(int h, int w, float r, float cx, float cy, Texture2D sourceTex)
         {
-            // The texture is created h by w while the loops fill an area about 2r by 2r. Pixels
-            // beyond that area keep the default contents of a new Texture2D.
+            // The caller passes h and w as 2r, the area the loops fill.
             var t = new Texture2D(h, w);
             // The loop bounds are floats, so with a fractional centre or radius the scanned span
             // can be one pixel wider than 2r. Source coordinates outside sourceTex are read with
@@ -222,16 +221,17 @@ namespace TordeLix
             // Wait for download to complete
             yield return www;
             // assign texture
-            if (www != null)
+            if (string.IsNullOrEmpty(www.error))
             {
-                var t = new Texture2D(www.texture.width, www.texture.height, TextureFormat.DXT1, false);
+                // An uncompressed format, since EncodeToPNG below does not take compressed textures.
+                var t = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGBA32, false);
                 www.LoadImageIntoTexture(t);
                 www.Dispose();
                 www = null;
                 // Builds a square texture whose side is the shorter edge, centred on the image.
                 // For a 300x200 image the radius is 100 and the circle is centred at (150,100), so
                 // it spans x 50..249 and y 0..199.
-                var ct = CalculateCircleTexture(t.width, t.height, Mathf.Min(t.width, t.height) / 2f, t.width / 2f, t.height / 2f, t);
+                var ct = CalculateCircleTexture(Mathf.Min(t.width, t.height), Mathf.Min(t.width, t.height), Mathf.Min(t.width, t.height) / 2f, t.width / 2f, t.height / 2f, t);
                 // Old cache files are deleted before writing. If the write below then fails, the
                 // next run falls back to the placeholder and not to a stale image.
                 if (File.Exists(filepath))
@@ -627,6 +627,7 @@ namespace TordeLix
             var builder = new RequestBuilder(VelroraServer.Prediction);
             builder.Method(Verb.GET).AddUrlPart("prediction").AddUrlPart("get");
             builder.AddParam("eventid", eventid);
+            builder.Page(page);
             builder.AddParam("pagesize", "70");
             builder.AddParam("orderby", "id");
             builder.AddParam("order", "dsc");
@@ -638,6 +639,7 @@ namespace TordeLix
             var builder = new RequestBuilder(VelroraServer.Prediction);
             builder.Method(Verb.GET).AddUrlPart("match").AddUrlPart("get");
             builder.AddParam("eventid", eventid);
+            builder.Page(page);
             builder.AddParam("order", "asc");
             builder.AddParam("pagesize", "70");
             builder.AddParam("orderby", "predictiondeadline");

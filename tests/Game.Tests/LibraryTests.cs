@@ -142,6 +142,16 @@ public class LibraryTests : GameTest
     }
 
     [Fact]
+    public void ListParameter_SendsItsLocalItemsByTheirIds()
+    {
+        var coins = new ListParameter<int>(ParameterNameEnum.Coin);
+        coins.SetListLocalValue(new List<KeyValuePair<int, object>> { 3.ListValue("{\"Value\":70}"), 8.ListValue("{\"Value\":20}") });
+        var sent = coins.SetListUpdateValueByLocalValues();
+        Assert.Equal(new[] { "Coin_3", "Coin_8" }, sent.Select(p => p.Parameter));
+        Assert.Equal(new object[] { 70, 20 }, sent.Select(p => p.GetUpdateValue()));
+    }
+
+    [Fact]
     public void ParameterBuilder_AddParamReturnsEveryParameterAddedSoFar()
     {
         var nick = new Parameter<string>(ParameterNameEnum.NickNameCounter);

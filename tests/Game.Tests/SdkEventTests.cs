@@ -114,6 +114,22 @@ public class SdkEventTests : SdkTest
     }
 
     [Fact]
+    public void GetEvents_TakesAnEventAndAClubWithoutDescription()
+    {
+        var blueHome = BuiltIn("Flags/Blue_Home");
+        int cup = backend.AddEvent("Plain", now - 100, now + 86400, "");
+        backend.AddClub(cup, "Home", "", Banners((EventImageType.ClubHomeLogo, "", BannerDefaultImage.Blue)));
+        GuestLogin();
+
+        var manager = new EventManager();
+        manager.GetEvents(new RequestBundleClass());
+        Do("run 0.2");
+
+        Assert.Same(blueHome, manager.events.Single().fullInfo.Clubs.Single().Banners.Single().sprite);
+        Assert.Single(Cached(cup).fullInfo.Clubs);
+    }
+
+    [Fact]
     public void ForceGetAllEvents_RebuildsTheCacheAndDropsTheEndedEvent()
     {
         int open = backend.AddEvent("Open", now - 100, now + 86400);
@@ -132,6 +148,10 @@ public class SdkEventTests : SdkTest
         Assert.False(Directory.Exists(InData("events/event_9")));
         Assert.False(Directory.Exists(InData("events/event_" + ended)));
         Assert.Equal(open, Cached(open).fullInfo.Id);
+
+        manager.GetEvents(new RequestBundleClass());
+        Do("run 0.2");
+        Assert.Equal(new[] { open, ended }, manager.events.Select(e => e.Id));
     }
 
     // J20
