@@ -18,7 +18,7 @@ public class FillTest : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		time -= Time.deltaTime;
+		time = Mathf.MoveTowards(time, 0f, Time.deltaTime);
 		// The cast truncates toward zero, so 179.6 shows as 179.
 		timer.text = ((int)time).ToString();
 	}

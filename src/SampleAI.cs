@@ -167,7 +167,7 @@ public class SampleAI : MonoBehaviour {
 
         // this is all the advanced AI part
 
-        if (Vector3.Distance(puckPos, pointD) > Vector3.Distance(puckPos, ReverseHitPoint) && Vector3.Distance(puckPos, pointC) > Vector3.Distance(puckPos, ReverseHitPoint)&& Vector3.Angle(ballPos - goalCenterPos, ballPos - puckPos) > 90.0f)
+        if (Vector3.Distance(puckPos, pointD) > Vector3.Distance(puckPos, ReverseHitPoint) && Vector3.Distance(puckPos, pointC) > Vector3.Distance(puckPos, ReverseHitPoint)&& Vector3.Angle(ballPos - targePos, ballPos - puckPos) > 90.0f)
         {
             // Angle at the ball between tangent point D and the reverse point, converted to
             // radians for Atan2 arithmetic.
@@ -212,8 +212,7 @@ public class SampleAI : MonoBehaviour {
 
         if (debugMode == true)
         {
-            // Read after the aiming test above, so that test sees the previous frame's goal
-            // position.
+            // Only the debug lines below use this copy; the aiming test above uses targePos.
             goalCenterPos = goalCenter.transform.position;
             //These are all the points so we can visualize the pipline of the AI
             gA.transform.position = pointA;

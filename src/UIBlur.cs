@@ -11,7 +11,8 @@ public class UIBlur : MonoBehaviour, IMaterialModifier
 
     void OnEnable()
     {
-        myMaterial = new Material(_shader);
+        if (myMaterial == null)
+            myMaterial = new Material(_shader);
     }
 
     // Update is called once per frame

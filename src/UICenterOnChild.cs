@@ -154,11 +154,12 @@ public class UICenterOnChild : UICenterOnChildBase
         // Determine the most centered object
         Transform closest = null;
         // closestIndex and index are positions in the full child list, inactive children included,
-        // while activeIndex counts active children only. With children A (inactive), B and C,
-        // picking C gives index 2 and activeIndex 1.
+        // while activeIndex counts active children only and activeIndices maps it back to the full
+        // list. With children A (inactive), B and C, picking C gives index 2 and activeIndex 1.
         closestIndex = 0;
         int index = 0;
         int activeIndex = 0;
+        List<int> activeIndices = new List<int>();
 
         UIGrid grid = GetComponent<UIGrid>();
         List<Transform> childList = null;
@@ -182,6 +183,7 @@ public class UICenterOnChild : UICenterOnChildBase
                     index = i;
                     activeIndex = activeCount;
                 }
+                activeIndices.Add(i);
                 activeCount++;
             }
         }
@@ -203,6 +205,7 @@ public class UICenterOnChild : UICenterOnChildBase
                     index = i;
                     activeIndex = activeCount;
                 }
+                activeIndices.Add(i);
                 activeCount++;
             }
         }
@@ -215,7 +218,7 @@ public class UICenterOnChild : UICenterOnChildBase
             {
                 // A page turn is considered only when the nearest child is still the one already
                 // centred. If the drag alone brought another child nearer, that child wins.
-                if (mCenteredObject.transform == (childList == null ? trans.GetChild(index) : childList[index]))
+                if (mCenteredObject.transform == closest)
                 {
                     Vector3 totalMove = UICamera.currentTouch.totalDelta;
                     // Rotating the touch delta into this object's orientation makes its x and y
@@ -250,14 +253,14 @@ public class UICenterOnChild : UICenterOnChildBase
                             {
                                 if (activeIndex > 0)
                                 {
-                                    closest = childList[activeIndex - 1];
-                                    closestIndex = activeIndex - 1;
+                                    closest = childList[activeIndices[activeIndex - 1]];
+                                    closestIndex = activeIndices[activeIndex - 1];
                                 }
                                 else
                                 {
                                     // Past the first page, wrapped content goes round to the last
-                                    // child, and unwrapped content stays on the first.
-                                    closest = GetComponent<UIWrapContent>() != null ? childList[childList.Count - 1] : childList[0];
+                                    // active child, and unwrapped content stays on the first.
+                                    closest = GetComponent<UIWrapContent>() != null ? childList[activeIndices[activeIndices.Count - 1]] : childList[activeIndices[0]];
                                     closestIndex = childList.IndexOf(closest);
                                 }
                             }
@@ -265,18 +268,18 @@ public class UICenterOnChild : UICenterOnChildBase
                             {
                                 if (activeIndex > 0)
                                 {
-                                    closest = trans.GetChild(activeIndex - 1);
-                                    closestIndex = activeIndex - 1;
+                                    closest = trans.GetChild(activeIndices[activeIndex - 1]);
+                                    closestIndex = activeIndices[activeIndex - 1];
                                 }
                                 else if (GetComponent<UIWrapContent>() == null)
                                 {
-                                    closest = trans.GetChild(0);
-                                    closestIndex = 0;
+                                    closest = trans.GetChild(activeIndices[0]);
+                                    closestIndex = activeIndices[0];
                                 }
                                 else
                                 {
-                                    closest = trans.GetChild(trans.childCount - 1);
-                                    closestIndex = trans.childCount - 1;
+                                    closest = trans.GetChild(activeIndices[activeIndices.Count - 1]);
+                                    closestIndex = activeIndices[activeIndices.Count - 1];
                                 }
                             }
 
@@ -286,38 +289,38 @@ public class UICenterOnChild : UICenterOnChildBase
                             //Go to Next Page
                             if (childList != null)
                             {
-                                if (activeIndex < childList.Count - 1)
+                                if (activeIndex < activeIndices.Count - 1)
                                 {
-                                    closest = childList[activeIndex + 1];
-                                    closestIndex = activeIndex + 1;
+                                    closest = childList[activeIndices[activeIndex + 1]];
+                                    closestIndex = activeIndices[activeIndex + 1];
                                 }
                                 else if (GetComponent<UIWrapContent>() == null)
                                 {
-                                    closest = childList[childList.Count - 1];
-                                    closestIndex = childList.Count - 1;
+                                    closest = childList[activeIndices[activeIndices.Count - 1]];
+                                    closestIndex = activeIndices[activeIndices.Count - 1];
                                 }
                                 else
                                 {
-                                    closest = childList[0];
-                                    closestIndex = 0;
+                                    closest = childList[activeIndices[0]];
+                                    closestIndex = activeIndices[0];
                                 }
                             }
                             else
                             {
-                                if (activeIndex < trans.childCount - 1)
+                                if (activeIndex < activeIndices.Count - 1)
                                 {
-                                    closest = trans.GetChild(activeIndex + 1);
-                                    closestIndex = activeIndex + 1;
+                                    closest = trans.GetChild(activeIndices[activeIndex + 1]);
+                                    closestIndex = activeIndices[activeIndex + 1];
                                 }
                                 else if (GetComponent<UIWrapContent>() == null)
                                 {
-                                    closest = trans.GetChild(trans.childCount - 1);
-                                    closestIndex = trans.childCount - 1;
+                                    closest = trans.GetChild(activeIndices[activeIndices.Count - 1]);
+                                    closestIndex = activeIndices[activeIndices.Count - 1];
                                 }
                                 else
                                 {
-                                    closest = trans.GetChild(0);
-                                    closestIndex = 0;
+                                    closest = trans.GetChild(activeIndices[0]);
+                                    closestIndex = activeIndices[0];
                                 }
                             }
                         }

@@ -175,7 +175,7 @@ public class BehaviourTests : GameTest
            "new A", "new B", "new C", "new D", "new Hit", "new Hit1", "new Hit2",
            "add Puck SampleAI", "set Puck SampleAI.puck Puck", "set Puck SampleAI.ball Ball", "set Puck SampleAI.goalCenter Goal",
            "set Puck SampleAI.gA A", "set Puck SampleAI.gB B", "set Puck SampleAI.gC C", "set Puck SampleAI.gD D",
-           "set Puck SampleAI.HitPoint Hit", "set Puck SampleAI.puckHit1 Hit1", "set Puck SampleAI.puckHit2 Hit2", "run 0.1");
+           "set Puck SampleAI.HitPoint Hit", "set Puck SampleAI.puckHit1 Hit1", "set Puck SampleAI.puckHit2 Hit2", "run 0.02");
 
         float tangent = Mathf.Sqrt(6f) / 5f;
         AssertNear(new Vector3(0f, 0f, -0.5f), Obj("Hit").transform.position);

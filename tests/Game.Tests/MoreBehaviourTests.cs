@@ -189,6 +189,22 @@ public class MoreBehaviourTests : GameTest
     }
 
     [Fact]
+    public void UICenterOnChild_PagesStepOverAnInactiveChild()
+    {
+        PlacePages(false);
+        Do("active View/Grid/Page0 off", "call View/Grid UIGrid.Reposition", "call View/Grid UICenterOnChild.Recenter", "run 2");
+
+        Drag(-180f);
+        Assert.Equal(2, Page());
+        Assert.Equal(0f, Obj("View/Grid/Page2").transform.position.x, 2);
+
+        Drag(180f);
+        Drag(180f);
+        Assert.Equal(1, Page());
+        Assert.Equal(0f, Obj("View/Grid/Page1").transform.position.x, 2);
+    }
+
+    [Fact]
     public void SetRelativeAlpha_EasesToOnePointNineMinusTheDistance()
     {
         Do("new Center", "new Item", "set Item Transform.position 1.1,0,0", "add Item UIWidget",
