@@ -32,7 +32,7 @@ public class Bot_Collision : MonoBehaviour {
 		if(Health < 3)
 		{
 			damageSmoke1.SetActive(false);
-			damageSmoke1.GetComponentInChildren<ParticleSystem>(true).Play(false);
+			damageSmoke1.GetComponentInChildren<ParticleSystem>(true).Stop();
 			damageSmoke2.SetActive(true);
 			damageSmoke2.GetComponentInChildren<ParticleSystem>().Play(true);
 		}
