@@ -295,7 +295,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			speed = ServerHandler.instance.mycar.GetComponent<RCC_CarControllerV3>().speed;
 		}
 		FeulMeter.ShowFeul(totalEnergy);
-		if (!(bool)OBDAVIO_GameplayHandler.Instance || !OBDAVIO_GameplayHandler.Instance.gameStarted)
+		if (!OBDAVIO_GameplayHandler.Instance || !OBDAVIO_GameplayHandler.Instance.gameStarted)
 		{
 			return;
 		}
@@ -361,7 +361,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 	private void OnTriggerEnter(Collider col)
 	{
 		// When no gameplay handler exists, pickups are still processed.
-		if ((bool)OBDAVIO_GameplayHandler.Instance && !OBDAVIO_GameplayHandler.Instance.gameStarted)
+		if (OBDAVIO_GameplayHandler.Instance && !OBDAVIO_GameplayHandler.Instance.gameStarted)
 		{
 			return;
 		}
@@ -388,7 +388,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 				if (base.name == ServerHandler.instance.carName)
 				{
 					oraniumCollect.Play();
-					if ((bool)CollectableEffect)
+					if (CollectableEffect)
 					{
 						CollectableEffect.SetActive(true);
 						CollectableEffect.GetComponentInChildren<ParticleSystem>().Play();
@@ -402,7 +402,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			else
 			{
 				oraniumCollect.Play();
-				if ((bool)CollectableEffect)
+				if (CollectableEffect)
 				{
 					CollectableEffect.SetActive(true);
 					CollectableEffect.GetComponentInChildren<ParticleSystem>().Play();
@@ -463,7 +463,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 					{
 						carStart.Play();
 					}
-					if ((bool)feulCollecting)
+					if (feulCollecting)
 					{
 						feulCollecting.SetActive(true);
 						feulCollecting.GetComponentInChildren<ParticleSystem>().Play();
@@ -482,7 +482,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 				{
 					carStart.Play();
 				}
-				if ((bool)feulCollecting)
+				if (feulCollecting)
 				{
 					feulCollecting.SetActive(true);
 					feulCollecting.GetComponentInChildren<ParticleSystem>().Play();
@@ -507,7 +507,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 					Boost.Instance.Changer();
 					boostCollect.Play();
 					RepairCar();
-					if ((bool)PolotoniumEffect)
+					if (PolotoniumEffect)
 					{
 						PolotoniumEffect.SetActive(true);
 						PolotoniumEffect.GetComponentInChildren<ParticleSystem>().Play();
@@ -524,7 +524,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 				Boost.Instance.Changer();
 				boostCollect.Play();
 				RepairCar();
-				if ((bool)PolotoniumEffect)
+				if (PolotoniumEffect)
 				{
 					PolotoniumEffect.SetActive(true);
 					PolotoniumEffect.GetComponentInChildren<ParticleSystem>().Play();
@@ -610,8 +610,8 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			}
 			// The award is 100 times combo/1.5, clamped to 1..20, so combos 1 and 2 give 100,
 			// combo 3 gives 200, and anything from 30 up gives 2000.
-			OBDAVIO_Viewport.Instance.ShowPoints((int)(100f * Mathf.Clamp((float)combo / 1.5f, 1f, 20f)));
-			totalCoins += (int)(100f * Mathf.Clamp((float)combo / 1.5f, 1f, 20f));
+			OBDAVIO_Viewport.Instance.ShowPoints((int)(100f * Mathf.Clamp(combo / 1.5f, 1f, 20f)));
+			totalCoins += (int)(100f * Mathf.Clamp(combo / 1.5f, 1f, 20f));
 			currentTrafficCarNameLeft = null;
 		}
 		else
@@ -634,8 +634,8 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			{
 				maxCombo = combo;
 			}
-			OBDAVIO_Viewport.Instance.ShowPoints((int)(100f * Mathf.Clamp((float)combo / 1.5f, 1f, 20f)));
-			totalCoins += (int)(100f * Mathf.Clamp((float)combo / 1.5f, 1f, 20f));
+			OBDAVIO_Viewport.Instance.ShowPoints((int)(100f * Mathf.Clamp(combo / 1.5f, 1f, 20f)));
+			totalCoins += (int)(100f * Mathf.Clamp(combo / 1.5f, 1f, 20f));
 			currentTrafficCarNameRight = null;
 		}
 		else
@@ -647,8 +647,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 	private void OnDisable()
 	{
 		// Adds this run's coins to the total kept as a float.
-		float @int = PlayerPrefs.GetFloat("PlayerCoins");
-		PlayerPrefs.SetFloat("PlayerCoins", @int + totalCoins);
+		PlayerPrefs.SetFloat("PlayerCoins", PlayerPrefs.GetFloat("PlayerCoins") + totalCoins);
 	}
 
 	private void OnCollisionEnter(Collision col)
@@ -661,7 +660,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			{
 				return;
 			}
-			if ((bool)OBDAVIO_GameplayHandler.Instance && !OBDAVIO_GameplayHandler.Instance.gameStarted)
+			if (OBDAVIO_GameplayHandler.Instance && !OBDAVIO_GameplayHandler.Instance.gameStarted)
 			{
 				return;
 			}
@@ -669,7 +668,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			{
 				return;
 			}
-			if ((bool)OBDAVIO_GameplayHandler.Instance)
+			if (OBDAVIO_GameplayHandler.Instance)
 			{
 				if (col.gameObject.layer == LayerMask.NameToLayer("TrafficCar"))
 				{
@@ -712,7 +711,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			{
 				return;
 			}
-			if ((bool)OBDAVIO_GameplayHandler.Instance && !OBDAVIO_GameplayHandler.Instance.gameStarted)
+			if (OBDAVIO_GameplayHandler.Instance && !OBDAVIO_GameplayHandler.Instance.gameStarted)
 			{
 				return;
 			}
@@ -720,7 +719,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 			{
 				return;
 			}
-			if ((bool)OBDAVIO_GameplayHandler.Instance)
+			if (OBDAVIO_GameplayHandler.Instance)
 			{
 				if (col.gameObject.layer == LayerMask.NameToLayer("TrafficCar"))
 				{
@@ -760,11 +759,11 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour
 	/// </summary>
 	private void CheckGroundGap()
 	{
-		WheelCollider componentInChildren = GetComponentInChildren<WheelCollider>();
-		float num = Vector3.Distance(new Vector3(0f, base.transform.position.y, 0f), new Vector3(0f, componentInChildren.transform.position.y, 0f));
-		if (Physics.Raycast(componentInChildren.transform.position, -Vector3.up, out var hitInfo, 10f))
+		WheelCollider wheelCollider = GetComponentInChildren<WheelCollider>();
+		float wheelHeightGap = Vector3.Distance(new Vector3(0f, base.transform.position.y, 0f), new Vector3(0f, wheelCollider.transform.position.y, 0f));
+		if (Physics.Raycast(wheelCollider.transform.position, -Vector3.up, out var hitInfo, 10f))
 		{
-			base.transform.position = new Vector3(base.transform.position.x, hitInfo.point.y + num + componentInChildren.radius / 1f + componentInChildren.suspensionDistance / 2f, base.transform.position.z);
+			base.transform.position = new Vector3(base.transform.position.x, hitInfo.point.y + wheelHeightGap + wheelCollider.radius + wheelCollider.suspensionDistance / 2f, base.transform.position.z);
 		}
 	}
 
