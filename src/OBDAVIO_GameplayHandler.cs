@@ -136,7 +136,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 		botLevel = Random.Range (1, 9);
 
 		if(!network){
-			player = Instantiate(OBDAVIO_PlayerVehicles.Instance.vehicles[carIndex].vehicle.gameObject,spawnPoint.position,spawnPoint.rotation) as GameObject;
+			player = Instantiate(OBDAVIO_PlayerVehicles.Instance.vehicles[carIndex].vehicle.gameObject,spawnPoint.position,spawnPoint.rotation);
 			player.SendMessage("EnableController",SendMessageOptions.DontRequireReceiver);
 		}
 		else{
@@ -668,14 +668,13 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 	{
 		StopAllCoroutines ();
 	}
-	IEnumerator detectingChangeRank_BOT (GameObject botPosition , GameObject myPosition)
+	IEnumerator detectingChangeRank_BOT (GameObject botCar , GameObject myCar)
 	{
 		yield return new WaitForSeconds (0.5f);
 		if (endWave != gameLevel) {
-			Vector3 positionBot = botPosition.transform.position;
 			// Equal z counts as the player ahead. The wave moves to the other car only when the
 			// one behind changes, so it does not restart every half second.
-			if (positionBot.z >= myPosition.transform.position.z) {
+			if (botCar.transform.position.z >= myCar.transform.position.z) {
 				if (wavedPlayerName != ServerHandler.instance.carName) {
 					wavedPlayerName = ServerHandler.instance.carName;
 					activeWave();
@@ -688,18 +687,18 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			}
 			// The coroutine restarts itself while the wave is on and ends with it, as
 			// detectingChangeRank does, so each wave runs one polling chain.
-			StartCoroutine (detectingChangeRank_BOT(botPosition,myPosition));
+			StartCoroutine (detectingChangeRank_BOT(botCar,myCar));
 		}
 	}
 
 
 	void gemeLevelType (int gameLevel , bool onlyAlarm)
 	{
-		 bool Boost;
+		 bool boosting;
 		if (OBDAVIO_PlayerHandler.Instance.boostStatus == OBDAVIO_PlayerHandler.BoostStatus.boost)
-			Boost = true;
+			boosting = true;
 		else
-			Boost = false;
+			boosting = false;
 		switch (gameLevel) {
 		case 0:
 			gameLevelState (0, 0, false, false,onlyAlarm);
@@ -710,7 +709,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 		case 1:
 			// Assigning here changes only the parameter, so during boost an odd level only skips
 			// its wave; the field gameLevel is left as it is.
-			if (Boost)
+			if (boosting)
 				gameLevel = 0;
 			else
 				gameLevelState (5, 1, true, true,onlyAlarm);
@@ -720,7 +719,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (5, 2, false, false,onlyAlarm);
 			break;
 		case 3:
-			if (Boost)
+			if (boosting)
 				gameLevel = 2;
 			else
 				gameLevelState (7, 3, true, true,onlyAlarm);
@@ -730,7 +729,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (8, 4, false, false,onlyAlarm);
 			break;
 		case 5:
-			if (Boost)
+			if (boosting)
 				gameLevel = 4;
 			else
 				gameLevelState (8, 5, true, true,onlyAlarm);
@@ -740,7 +739,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (9, 6, false, false,onlyAlarm);
 			break;
 		case 7:
-			if (Boost)
+			if (boosting)
 				gameLevel = 6;
 			else
 				gameLevelState (10, 7, true, true,onlyAlarm);
@@ -750,7 +749,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (11, 8, false, false,onlyAlarm);
 			break;
 		case 9:
-			if (Boost)
+			if (boosting)
 				gameLevel = 8;
 			else
 				gameLevelState (12, 9, true, true,onlyAlarm);
@@ -760,7 +759,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (13, 10, false, false,onlyAlarm);
 			break;
 		case 11:
-			if (Boost)
+			if (boosting)
 				gameLevel = 10;
 			else
 				gameLevelState (15, 11, true, true,onlyAlarm);
@@ -770,7 +769,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (16, 12, false, false,onlyAlarm);
 			break;
 		case 13:
-			if (Boost)
+			if (boosting)
 				gameLevel = 12;
 			else
 				gameLevelState (18, 13, true, true,onlyAlarm);
@@ -780,7 +779,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (19, 14, false, false,onlyAlarm);
 			break;
 		case 15:
-			if (Boost)
+			if (boosting)
 				gameLevel = 14;
 			else
 				gameLevelState (21, 15, true, true,onlyAlarm);
@@ -790,7 +789,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (22, 16, false, false,onlyAlarm);
 			break;
 		case 17:
-			if (Boost)
+			if (boosting)
 				gameLevel = 16;
 			else
 				gameLevelState (25, 17, true, true,onlyAlarm);
@@ -800,7 +799,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 			gameLevelState (28, 18, false, false,onlyAlarm);
 			break;
 		case 19:
-			if (Boost)
+			if (boosting)
 				gameLevel = 18;
 			else
 				gameLevelState (40, 19, true, true,onlyAlarm);
@@ -814,9 +813,7 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 		// 1-in-4 chance (Next(4) gives 0..3) of ending the round as a bot loss.
 		if (ServerHandler.instance.botMode && Instance.botIsSecond () && EnableExplosion!=false) {
 			showAlert (EnableExplosion,explosion);
-			System.Random r = new System.Random();
-			int Bot_Lose = r.Next(4);
-			if (Bot_Lose == 2) {
+			if (new System.Random().Next(4) == 2) {
 				ServerHandler.instance.fromBot = true;
 				ServerHandler.instance.botLost = true;
 				ServerHandler.instance.kindLoose = 3;
@@ -858,17 +855,16 @@ public class OBDAVIO_GameplayHandler : Photon.MonoBehaviour {
 	}
 	public bool botIsSecond()
 	{
-		bool desired = false;
-		GameObject players = GameObject.Find (ServerHandler.instance.carName);
+		bool isSecond = false;
+		GameObject player = GameObject.Find (ServerHandler.instance.carName);
 		GameObject bot = GameObject.Find ("Bot_Car(Clone)");
 		// Throws if the player or bot car is not in the scene. Equal z counts as the player ahead.
-		Vector3 playerPosition = players.transform.position;
-		if (playerPosition.z >= bot.transform.position.z)
-			desired = true;
+		if (player.transform.position.z >= bot.transform.position.z)
+			isSecond = true;
 		else
-			desired = false;
+			isSecond = false;
 
-		return desired;
+		return isSecond;
 	}
 
 	void showAlert(bool EnableExplosion , bool explosion)
