@@ -149,19 +149,19 @@ public class GUIController : MonoBehaviour
     /// slots 0 to 2 show the zero sprite. The value is first clamped to 0..99999, so 123456 shows
     /// 99999.
     /// </summary>
-    public void UpdateScore(int integerDistancePara)
+    public void UpdateScore(int score)
     {
         
-        integerDistancePara = Mathf.Clamp(integerDistancePara, 0, maxIntegerDistanceScore);
+        score = Mathf.Clamp(score, 0, maxIntegerDistanceScore);
         // Shares the digit buffer with the two distance methods; each call overwrites it.
-        arrayNumbersKilometer = integerDistancePara.ToString().ToCharArray();
+        arrayNumbersKilometer = score.ToString().ToCharArray();
         int inc = 5 - arrayNumbersKilometer.Length;
 
         for (int i = 0; i < arrayNumbersKilometer.Length; i++)
         {
-            int myInt = int.Parse(arrayNumbersKilometer[i].ToString());
+            int digit = int.Parse(arrayNumbersKilometer[i].ToString());
             integerPlacesScore[inc + i].SetActive(true);
-            integerPlacesScore[inc + i].GetComponent<Image>().sprite = integerSpritesScore[myInt];
+            integerPlacesScore[inc + i].GetComponent<Image>().sprite = integerSpritesScore[digit];
         }
         if (arrayNumbersKilometer.Length < integerPlacesScore.Length)
         {
@@ -185,9 +185,9 @@ public class GUIController : MonoBehaviour
 
         for (int i = 0; i < arrayNumbersKilometer.Length; i++)
         {
-            int myInt = int.Parse(arrayNumbersKilometer[i].ToString());
+            int digit = int.Parse(arrayNumbersKilometer[i].ToString());
             integerPlacesKilometer[inc + i].SetActive(true);
-            integerPlacesKilometer[inc + i].GetComponent<Image>().sprite = numberSpritesKilometer[myInt];
+            integerPlacesKilometer[inc + i].GetComponent<Image>().sprite = numberSpritesKilometer[digit];
         }
         if (arrayNumbersKilometer.Length < integerPlacesKilometer.Length)
         {
@@ -209,9 +209,9 @@ public class GUIController : MonoBehaviour
 
         for (int i = 0; i < arrayNumbersKilometer.Length; i++)
         {
-            int myInt = int.Parse(arrayNumbersKilometer[i].ToString());
+            int digit = int.Parse(arrayNumbersKilometer[i].ToString());
             floatPlacesKilometer[inc + i].SetActive(true);
-            floatPlacesKilometer[inc + i].GetComponent<Image>().sprite = numberSpritesKilometer[myInt];
+            floatPlacesKilometer[inc + i].GetComponent<Image>().sprite = numberSpritesKilometer[digit];
         }
         if (arrayNumbersKilometer.Length < floatPlacesKilometer.Length)
         {

@@ -30,10 +30,10 @@ public class ScoreController : MonoBehaviour {
         }
 	}
 
-    public void UpdateScore(int integerDistancePara)
+    public void UpdateScore(int score)
     {
-        integerDistancePara = Mathf.Clamp(integerDistancePara, 0, maxIntegerDistance);
-        arrayNumbers = integerDistancePara.ToString().ToCharArray();
+        score = Mathf.Clamp(score, 0, maxIntegerDistance);
+        arrayNumbers = score.ToString().ToCharArray();
         // Right-aligns: 345 fills the last three places and the first two get the zero sprite,
         // giving 00345. integerSprites must be indexed by digit, and values are clamped to the five
         // digits that fit.
