@@ -2,27 +2,26 @@ using UnityEngine;
 
 public class CarShadow : MonoBehaviour
 {
-    GameObject carTransform;
+    GameObject car;
 
     void Start()
     {
-        // Until AddCar runs one second in, carTransform is null and Update does nothing.
+        // Until AddCar runs one second in, car is null and Update does nothing.
         Invoke("AddCar", 1);
     }
 
     void Update()
     {
-        if (carTransform != null)
+        if (car != null)
         {
-            Vector3 a = carTransform.transform.position;
             // A car below height 1 puts the shadow at y -0.7, and a higher one puts it at -4.
-            if (a.y < 1)
+            if (car.transform.position.y < 1)
             {
-                transform.position = new Vector3(carTransform.transform.position.x, -.7f, carTransform.transform.position.z);
+                transform.position = new Vector3(car.transform.position.x, -.7f, car.transform.position.z);
             }
             else
             {
-                transform.position = new Vector3(carTransform.transform.position.x, -4, carTransform.transform.position.z);
+                transform.position = new Vector3(car.transform.position.x, -4, car.transform.position.z);
             }
         }
     }
@@ -32,11 +31,11 @@ public class CarShadow : MonoBehaviour
         // In multiplayer only BotShadow stays and tracks the bot, and other shadows are destroyed.
         if (!ServerHandler.instance.multiplayer)
         {
-            carTransform = OBDAVIO_PlayerHandler.Instance.gameObject;
+            car = OBDAVIO_PlayerHandler.Instance.gameObject;
         }
         else if (gameObject.name == "BotShadow")
         {
-            carTransform = GameObject.Find("Bot_Car(Clone)").gameObject;
+            car = GameObject.Find("Bot_Car(Clone)").gameObject;
         }
         else
         {
