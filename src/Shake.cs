@@ -26,8 +26,8 @@ public class Shake : MonoBehaviour {
             // Resets to origin first so offsets never accumulate. Offset scales with shakePower,
             // player speed divided by 10, and frame time.
             transform.position = originPosition;
-            Vector2 ShakePower = Random.insideUnitCircle * shakePower * (OBDAVIO_PlayerHandler.Instance.speed/10) * Time.deltaTime;
-            transform.position = new Vector3(transform.position.x + ShakePower.x, transform.position.y + ShakePower.y, transform.position.z);
+            Vector2 offset = Random.insideUnitCircle * shakePower * (OBDAVIO_PlayerHandler.Instance.speed/10) * Time.deltaTime;
+            transform.position = new Vector3(transform.position.x + offset.x, transform.position.y + offset.y, transform.position.z);
         }
 
         else

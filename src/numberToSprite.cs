@@ -23,8 +23,7 @@ public class numberToSprite : MonoBehaviour {
         // Needs at least five sprites, filled from the ones digit up: 4031 gives 1, 3, 0, 4, 0.
         for (int i = 0; i < 5; i++)
         {
-            int name = _number % 10;
-            sprites[i].spriteName = name.ToString();
+            sprites[i].spriteName = (_number % 10).ToString();
             _number = _number / 10;
         }
     }
