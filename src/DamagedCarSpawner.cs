@@ -97,8 +97,8 @@ public class DamagedCarSpawner : MonoBehaviour {
 
         // Gives 2 to 7 chunks, so lowLevelChunks must hold at least 7 for the picks to stay
         // unique.
-        int range0 = rand.Next(2, 8);
-        for (int i = 0; i < range0; i++) {
+        int chunkCount = rand.Next(2, 8);
+        for (int i = 0; i < chunkCount; i++) {
             int prefabIndex = GetUniqueRand(rand, lowLvlChunksIds);
 
             lowLevelChunks[prefabIndex].transform.position = new Vector3(0f, -0.8f, distance);
@@ -113,21 +113,21 @@ public class DamagedCarSpawner : MonoBehaviour {
     /// Each client receives the same count and chunk indices, so all of them place the same chunks.
     /// The start is sortedPos[0], or the first car in bot mode.
     /// </summary>
-    public void LowLevelChunksSpawnMultiplayer(float time, int range0, List<int> prefabIndex) {
+    public void LowLevelChunksSpawnMultiplayer(float time, int chunkCount, List<int> prefabIndex) {
         if (!ServerHandler.instance.botMode) {
 			distance = ArrangePlayers.instance.sortedPos[0] + distanceToCar;
 		} else {
             distance = RoadManager.instance.getFirstCar().transform.position.z + distanceToCar;
         }
 
-        StartCoroutine(SpawnLowChunksMultiplayer(0f, range0, prefabIndex));
+        StartCoroutine(SpawnLowChunksMultiplayer(0f, chunkCount, prefabIndex));
 	}
 	
     /// <summary>
     /// Uses the same spacing as single player, but places one chunk every 2 s. prefabIndex must
-    /// hold at least range0 entries.
+    /// hold at least chunkCount entries.
     /// </summary>
-    private IEnumerator SpawnLowChunksMultiplayer(float time, int range0, List<int> prefabIndex) {
+    private IEnumerator SpawnLowChunksMultiplayer(float time, int chunkCount, List<int> prefabIndex) {
         yield return new WaitForSeconds(time);
 
         for (int i = 0; i < lowLevelChunks.Length; i++) {
@@ -136,7 +136,7 @@ public class DamagedCarSpawner : MonoBehaviour {
 
         buildLocation = buildtime * buildDistance;
 
-        for (int i = 0; i < range0; i++) {
+        for (int i = 0; i < chunkCount; i++) {
             lowLevelChunks[prefabIndex[i]].transform.position = new Vector3(0f, -0.8f, distance);
             lowLevelChunks[prefabIndex[i]].SetActive(true);
             distance += distanceToNextChunkLow + safeDistanceToNextChank;

@@ -20,7 +20,7 @@ public class brakeCreator : MonoBehaviour
         {
             breakZone.SetActive(false);
         }
-        catch (Exception obj)
+        catch (Exception)
         {
 
         }
