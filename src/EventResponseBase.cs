@@ -28,8 +28,8 @@ public class EventResponseBase : EventMatchBaseClass
         // An event with no Description, and no earlier extra, gets empty extra data for its dates.
         if (extra == null)
             extra = new EventExtraData();
-        extra.StartDate = DateTimeUtility.UnixTimeStampToDateTime((double)StartedAt);
-        extra.EndDate = DateTimeUtility.UnixTimeStampToDateTime((double)EndedAt);
+        extra.StartDate = DateTimeUtility.UnixTimeStampToDateTime(StartedAt);
+        extra.EndDate = DateTimeUtility.UnixTimeStampToDateTime(EndedAt);
     }
     
     /// <summary>

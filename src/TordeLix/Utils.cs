@@ -18,8 +18,7 @@ namespace TordeLix
         public static int GetTimeStamp()
         {
             DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-            int cur_time = (int) (DateTime.UtcNow - epochStart).TotalSeconds;
-            return cur_time;
+            return (int) (DateTime.UtcNow - epochStart).TotalSeconds;
         }
 
         public static int RandomNumber()
