@@ -80,9 +80,9 @@ public abstract class IParameter
     {
         if (IsAssocList())
         {
-            IParameter[] array = new IParameter[1];
+            IParameter[] parameters = new IParameter[1];
 
-            array[0] = this;
+            parameters[0] = this;
             SetEventId(eventId);
             // Works on a copy of the local items, so LocalValue is left unchanged until the server
             // answers. Entries with a matching Id are replaced, and new ones are appended.
@@ -98,24 +98,24 @@ public abstract class IParameter
             }
 
             // Operation is not passed here, so assoc lists are always sent as Replace.
-            array[0].SetUpdateValue(tempList, ParameterOperationEnum.Replace, eventId);
+            parameters[0].SetUpdateValue(tempList, ParameterOperationEnum.Replace, eventId);
 
-            return array;
+            return parameters;
         }
         else
         {
-            IParameter[] array = new IParameter[id_Value.Length];
+            IParameter[] parameters = new IParameter[id_Value.Length];
 
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < parameters.Length; i++)
             {
                 // ParentParameter lets UpdateLocal send the answer for a child back to this list.
-                array[i] = new Parameter<int>($"{Parameter}_{id_Value[i].Key}", IsJson);
-                array[i].SetEventId(eventId);
-                array[i].ParentParameter = this;
-                array[i].SetUpdateValue(id_Value[i].Value, operation, eventId);
+                parameters[i] = new Parameter<int>($"{Parameter}_{id_Value[i].Key}", IsJson);
+                parameters[i].SetEventId(eventId);
+                parameters[i].ParentParameter = this;
+                parameters[i].SetUpdateValue(id_Value[i].Value, operation, eventId);
             }
 
-            return array;
+            return parameters;
         }
     }
 
@@ -128,23 +128,22 @@ public abstract class IParameter
         var localValueTemp = GetLocalListValueObject();
         if (IsAssocList())
         {
-            IParameter[] array = new IParameter[1];
-            return array;
+            return new IParameter[1];
         }
         else
         {
-            IParameter[] array = new IParameter[localValueTemp.Count];
-            for (int i = 0; i < array.Length; i++)
+            IParameter[] parameters = new IParameter[localValueTemp.Count];
+            for (int i = 0; i < parameters.Length; i++)
             {
                 // Children are named "name_id" by item Id, and the name uses the enum, ignoring
                 // any string name.
-                array[i] = new Parameter<object>($"{parameter}_{localValueTemp[i].Id}", IsJson);
-                array[i].SetUpdateValue(localValueTemp[i].Value, operation);
-                array[i].ParentParameter = this;
-                array[i].SetEventId(eventId);
+                parameters[i] = new Parameter<object>($"{parameter}_{localValueTemp[i].Id}", IsJson);
+                parameters[i].SetUpdateValue(localValueTemp[i].Value, operation);
+                parameters[i].ParentParameter = this;
+                parameters[i].SetEventId(eventId);
             }
 
-            return array;
+            return parameters;
         }
     }
 
@@ -175,11 +174,11 @@ public class Parameter<T> : IParameter
     {
         if (IsJson)
         {
-            string temp = value.ToString();
+            string json = value.ToString();
             // JSON values arrive double-wrapped. The outer Value holds a JSON string, and that
             // string is parsed again into T.
-            temp = JsonConvert.DeserializeObject<ParameterResponseDataClass<string>>(temp, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore}).Value;
-            LocalValue = JsonConvert.DeserializeObject<T>(temp, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore });
+            json = JsonConvert.DeserializeObject<ParameterResponseDataClass<string>>(json, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore}).Value;
+            LocalValue = JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore });
         }
         else
             LocalValue = JsonConvert.DeserializeObject<ParameterResponseDataClass<T>>(value.ToString(), new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore }).Value;
@@ -282,28 +281,28 @@ public class ListParameter<T> : IParameter where T : new()
     {
         for (int i = 0; i < childItems.Count; i++)
         {
-            T temp;
+            T value;
             if (IsJson)
             {
-                string tem = childItems[i].Value.ToString();
-                tem = JsonConvert.DeserializeObject<ParameterResponseDataClass<string>>(tem, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore }).Value;
-                Debug.logger.Log(tem);
-                temp = JsonConvert.DeserializeObject<T>(tem, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore });
+                string json = childItems[i].Value.ToString();
+                json = JsonConvert.DeserializeObject<ParameterResponseDataClass<string>>(json, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore }).Value;
+                Debug.logger.Log(json);
+                value = JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore });
             }
             else
-                temp = JsonConvert.DeserializeObject<ParameterResponseDataClass<T>>(childItems[i].Value.ToString(), new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore }).Value;
+                value = JsonConvert.DeserializeObject<ParameterResponseDataClass<T>>(childItems[i].Value.ToString(), new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore }).Value;
 
             // Merges by Id: existing items are updated in place and unknown ids are appended, and
             // nothing is removed.
             var item = LocalValue.Find((x) => x.Id == childItems[i].Key);
             if (item != null)
             {
-                item.Value = temp;
+                item.Value = value;
                 Debug.logger.Log("Id: " + childItems[i].Key + " updated to: " + item.Value + " | List: " + parameter);
             }
             else
             {
-                LocalValue.Add(new BaseListParameterItemClass<T>(childItems[i].Key, temp));
+                LocalValue.Add(new BaseListParameterItemClass<T>(childItems[i].Key, value));
                 Debug.logger.Log("Id: " + childItems[i].Key + " added value: " +
                           LocalValue[LocalValue.Count - 1].Value + " to List: " + parameter);
             }
@@ -345,13 +344,13 @@ public class ListParameter<T> : IParameter where T : new()
 
     protected override List<BaseListParameterItemClass<object>> GetLocalListValueObject()
     {
-        List<BaseListParameterItemClass<object>> temp = new List<BaseListParameterItemClass<object>>();
+        List<BaseListParameterItemClass<object>> items = new List<BaseListParameterItemClass<object>>();
         foreach (var item in LocalValue)
         {
-            temp.Add(new BaseListParameterItemClass<object>(item.Id, item.Value));
+            items.Add(new BaseListParameterItemClass<object>(item.Id, item.Value));
         }
 
-        return temp;
+        return items;
     }
 
     protected override object GetLocalObjectValue()

@@ -107,15 +107,15 @@ public class ParameterHelper : MonoBehaviour
                     var value = JsonConvert.DeserializeObject<ParameterResponseDataClass<object>>(updateParameters[j].Data.ToString(), new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore});
                     // Server names follow "name_id"; the part after the first '_' is parsed as the
                     // list item id. A list name that itself contains '_' would not match here.
-                    string[] temp = value.Parameter.Split('_');
-                    if (temp[0] == param.Parameter)
+                    string[] nameParts = value.Parameter.Split('_');
+                    if (nameParts[0] == param.Parameter)
                     {
                         // 201 means the server has no stored value, so the default is used in its
                         // place.
                         if (updateParameters[j].Status == 201)
                         {
                             value.Value = value.DefaultValue;
-                            Debug.logger.Log(string.Format("Parameter {0} value changed with DefValue {1}", temp[0], value.DefaultValue));
+                            Debug.logger.Log(string.Format("Parameter {0} value changed with DefValue {1}", nameParts[0], value.DefaultValue));
                         }
                         // 204 carries no value, and the local value is kept.
                         if (updateParameters[j].Status != 204)
@@ -123,7 +123,7 @@ public class ParameterHelper : MonoBehaviour
                             if (param.IsAssocList())
                             {
                                 
-                                Debug.logger.Log(string.Format("Parameter {0} is assoc", temp[0]));
+                                Debug.logger.Log(string.Format("Parameter {0} is assoc", nameParts[0]));
                                 param.SetAssocListLocalValue(value.Value);
 
                                 // An assoc list arrives as a single response entry, so the search
@@ -133,7 +133,7 @@ public class ParameterHelper : MonoBehaviour
                             // The data is re-serialized so the 201 default replacement reaches
                             // SetListLocalValue.
                             updateParameters[j].Data = JsonConvert.SerializeObject(value);
-                            tempParams.Add(new KeyValuePair<int, object>(Int32.Parse(temp[1]),
+                            tempParams.Add(new KeyValuePair<int, object>(Int32.Parse(nameParts[1]),
                                 updateParameters[j].Data));
                         }
                     }
