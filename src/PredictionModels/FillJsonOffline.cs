@@ -80,28 +80,27 @@ namespace PredictionModels
                 // the default string with Id 0, so Ids repeat.
                 for (int i = 0; i < 10; i++)
                 {
-                    string s =
+                    string json =
                         "{'Id':0,'IsPredicted':false,'EventId':1,'EventTitle':'جام جهانی','Title':'Iran Vs Spain','HomeClubId':1,'HomeClubName':'Iran','AwayClubId':3,'AwayClubName':'brazil','Description':null,'Thumbnail':null,'Image':null,'Prioriry':null,'OccurrenceDate':1527206400}";
                     if (i == 0)
                     {
-                        s =
+                        json =
  "{'Id':1,'IsPredicted':false,'EventId':1,'EventTitle':'جام جهانی','Title':'argentina Vs japan','HomeClubId':0,'HomeClubName':'argentina','AwayClubId':3,'AwayClubName':'japan','Description':null,'Thumbnail':null,'Image':null,'Prioriry':null,'OccurrenceDate':1527472800}";
 
                     }else if (i == 1)
                     {
 
-                        s =
+                        json =
                             "{'Id':2,'IsPredicted':false,'EventId':1,'EventTitle':'جام جهانی','Title':'england Vs germany','HomeClubId':1,'HomeClubName':'england','AwayClubId':4,'AwayClubName':'germany','Description':null,'Thumbnail':null,'Image':null,'Prioriry':null,'OccurrenceDate':1527984000}";
 
                     }else if(i==3)
                     {
 
-                        s =
+                        json =
                             "{'Id':3,'IsPredicted':false,'EventId':1,'EventTitle':'جام جهانی','Title':'england Vs germany','HomeClubId':2,'HomeClubName':'england','AwayClubId':5,'AwayClubName':'germany','Description':null,'Thumbnail':null,'Image':null,'Prioriry':null,'OccurrenceDate':1526917371}";
 
                     }
-                    var bbb = JsonConvert.DeserializeObject<PredictionMatchModel>(s);
-                    predictionBaseModels.Add(bbb);
+                    predictionBaseModels.Add(JsonConvert.DeserializeObject<PredictionMatchModel>(json));
                 }
             }
             else if (predictionModelType == PredictionModelType.Leaderboard)
@@ -122,21 +121,20 @@ namespace PredictionModels
                 // and 3-4.
                 for (int i = 0; i < 3; i++)
                 {
-                    string s =
+                    string json =
                         "{'homeClubId':1,'homeClubName':'Iran','homeClubScore':1,'awayClubId':2,'awayClubName':'Morocco','awayClubScore':1,'occurrence':3}";
                     if (i == 1)
                     {
-                        s =
+                        json =
   "{'homeClubId':1,'homeClubName':'Iran','homeClubScore':2,'awayClubId':2,'awayClubName':'Morocco','awayClubScore':1,'occurrence':3}";
 
                     }else if (i == 2)
                     {
 
-                        s =
+                        json =
                             "{'homeClubId':1,'homeClubName':'Iran','homeClubScore':3,'awayClubId':2,'awayClubName':'Morocco','awayClubScore':4,'occurrence':3}";
                     }
-                    var bbb = JsonConvert.DeserializeObject<MostPredictionModel>(s);
-                    predictionBaseModels.Add(bbb);
+                    predictionBaseModels.Add(JsonConvert.DeserializeObject<MostPredictionModel>(json));
                     
                 }
 
