@@ -426,8 +426,8 @@ public class TestSdk : MonoBehaviour
     {
         if (Singleton<VelroraKit>.Instance.isAuthenticated())
         {
-            var pPData = Singleton<VelroraKit>.Instance.getLocalProfileData();
-            Debug.logger.Log(pPData.Id);
+            var profile = Singleton<VelroraKit>.Instance.getLocalProfileData();
+            Debug.logger.Log(profile.Id);
         }
         else
         {
