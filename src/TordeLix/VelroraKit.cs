@@ -151,7 +151,7 @@ namespace TordeLix
         private Texture2D CalculateCircleTexture(int h, int w, float r, float cx, float cy, Texture2D sourceTex)
         {
             // The caller passes h and w as 2r, the area the loops fill.
-            var t = new Texture2D(h, w);
+            var circle = new Texture2D(h, w);
             // The loop bounds are floats, so with a fractional centre or radius the scanned span
             // can be one pixel wider than 2r. Source coordinates outside sourceTex are read with
             // GetPixel's own edge behaviour.
@@ -159,24 +159,24 @@ namespace TordeLix
             {
                 for (int y = (int)(cy - r); y < cy + r; y++)
                 {
-                    float _x = x - cx;
-                    float _y = y - cy;
-                    float d = Mathf.Sqrt(_x * _x + _y * _y);
-                    if (d <= r)
+                    float dx = x - cx;
+                    float dy = y - cy;
+                    float distance = Mathf.Sqrt(dx * dx + dy * dy);
+                    if (distance <= r)
                     {
-                        t.SetPixel(x - (int)(cx - r), y - (int)(cy - r), sourceTex.GetPixel(x, y));
+                        circle.SetPixel(x - (int)(cx - r), y - (int)(cy - r), sourceTex.GetPixel(x, y));
                     }
                     else
                     {
-                        t.SetPixel(x - (int)(cx - r), y - (int)(cy - r), Color.clear);
+                        circle.SetPixel(x - (int)(cx - r), y - (int)(cy - r), Color.clear);
                     }
                 }
             }
 
             // SetPixel changes only the CPU copy, and Apply uploads it. Without Apply the texture
             // would render with its old contents.
-            t.Apply();
-            return t;
+            circle.Apply();
+            return circle;
         }
 
         /// <summary>
@@ -191,11 +191,11 @@ namespace TordeLix
                 // using saved texture
                 Debug.logger.Log("using file :" + filepath);
                 byte[] bytes = File.ReadAllBytes(filepath);
-                var t = new Texture2D(1, 1);
+                var texture = new Texture2D(1, 1);
                 // The 1x1 size is only a starting value, because LoadImage resizes the texture to
                 // match the decoded image.
-                t.LoadImage(bytes);
-                AvatarSprite = UnityEngine.Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+                texture.LoadImage(bytes);
+                AvatarSprite = UnityEngine.Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 callback(AvatarSprite);
             }
             else
@@ -224,14 +224,14 @@ namespace TordeLix
             if (string.IsNullOrEmpty(www.error))
             {
                 // An uncompressed format, since EncodeToPNG below does not take compressed textures.
-                var t = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGBA32, false);
-                www.LoadImageIntoTexture(t);
+                var texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGBA32, false);
+                www.LoadImageIntoTexture(texture);
                 www.Dispose();
                 www = null;
                 // Builds a square texture whose side is the shorter edge, centred on the image.
                 // For a 300x200 image the radius is 100 and the circle is centred at (150,100), so
                 // it spans x 50..249 and y 0..199.
-                var ct = CalculateCircleTexture(Mathf.Min(t.width, t.height), Mathf.Min(t.width, t.height), Mathf.Min(t.width, t.height) / 2f, t.width / 2f, t.height / 2f, t);
+                var circleTexture = CalculateCircleTexture(Mathf.Min(texture.width, texture.height), Mathf.Min(texture.width, texture.height), Mathf.Min(texture.width, texture.height) / 2f, texture.width / 2f, texture.height / 2f, texture);
                 // Old cache files are deleted before writing. If the write below then fails, the
                 // next run falls back to the placeholder and not to a stale image.
                 if (File.Exists(filepath))
@@ -245,10 +245,10 @@ namespace TordeLix
                 // save texture
                 try
                 {
-                    File.WriteAllBytes(filepath, t.EncodeToPNG());
+                    File.WriteAllBytes(filepath, texture.EncodeToPNG());
                     // The circular copy sits beside the main file, at the same path with
                     // "circle.png" appended.
-                    File.WriteAllBytes(filepath + "circle.png", ct.EncodeToPNG());
+                    File.WriteAllBytes(filepath + "circle.png", circleTexture.EncodeToPNG());
                 }
                 catch (Exception e)
                 {
@@ -257,7 +257,7 @@ namespace TordeLix
 
                 // The sprite is built from the in-memory textures, so it is still returned when
                 // writing the cache failed.
-                AvatarSprite = UnityEngine.Sprite.Create(circled ? ct : t, new Rect(0, 0, circled ? ct.width : t.width, circled ? ct.height : t.height), new Vector2(0.5f, 0.5f));
+                AvatarSprite = UnityEngine.Sprite.Create(circled ? circleTexture : texture, new Rect(0, 0, circled ? circleTexture.width : texture.width, circled ? circleTexture.height : texture.height), new Vector2(0.5f, 0.5f));
                 callback(AvatarSprite);
             }
             else
@@ -603,8 +603,7 @@ namespace TordeLix
         {
             var builder = new RequestBuilder(VelroraServer.Prediction);
             builder.Method(Verb.POST).AddUrlPart("user").AddUrlPart("sync");
-            var Provider = string.Empty;
-            builder.AddParam("Provider", Provider);
+            builder.AddParam("Provider", string.Empty);
             return builder.Build<string>(autoFire, forceRetry, callback, null);
         }
 
@@ -1086,7 +1085,6 @@ namespace TordeLix
             builder.Method(Verb.POST);
             builder.AddUrlPart("pushnotification").AddUrlPart("ChangeState");
             builder.AddParam("NotificationId", notificationId).AddParam("State", 2);
-            RequestCallback<string> cb = new RequestCallback<string>();
             return builder.Build<string>(autoFire, forceRetry, callback: null);
         }
         #endregion
