@@ -48,9 +48,9 @@ public class TapsellNetwork : AdvertisingNetwork<TapsellNetwork, TapsellNetwork.
     {
         // Units bind their callback delegates in Init, so this loop must run before any unit can
         // request an ad. The reward unit registers its listener here, before initialize.
-        foreach (AdvertisingUnit debugAdvertisingUnit in advertisingUnits)
+        foreach (AdvertisingUnit advertisingUnit in advertisingUnits)
         {
-            debugAdvertisingUnit.Init();
+            advertisingUnit.Init();
         }
 
         TapsellSDK.Tapsell.initialize(networkAppKey);
@@ -102,10 +102,10 @@ public class TapsellNetwork : AdvertisingNetwork<TapsellNetwork, TapsellNetwork.
         advertisingUnit.LoadAd();
     }
 
-    public void Reward(TapsellSDK.TapsellAdFinishedResult i)
+    public void Reward(TapsellSDK.TapsellAdFinishedResult result)
     {
         // Logs only the completed flag. The separate rewarded flag is not read.
-        Debug.Log(i.completed);
+        Debug.Log(result.completed);
     }
 
     /// <summary>
