@@ -131,25 +131,25 @@ public class Pre_Next : MonoBehaviour {
 	}
 	void disableAllChild(GameObject page)
 	{
-		System.Collections.Generic.List<GameObject> pages = new System.Collections.Generic.List<GameObject>();
+		System.Collections.Generic.List<GameObject> children = new System.Collections.Generic.List<GameObject>();
 		for(int i=1;i<=page.transform.childCount;i++)
 		{
-			pages.Add(page.transform.GetChild(i-1).gameObject);
+			children.Add(page.transform.GetChild(i-1).gameObject);
 		}
 		
-		foreach(GameObject p in pages)
+		foreach(GameObject child in children)
 		{
 			// Every child must carry ChangeText or this throws.
-			p.GetComponent<ChangeText>().diable();		
+			child.GetComponent<ChangeText>().diable();		
 		}
 	}
 	/// <summary>
 	/// Parameters are start X, target X, duration and start time.
 	/// </summary>
-	void MoveCamera(float startTimeCamera,float endTime,float durationTime,float now)
+	void MoveCamera(float startX,float endX,float durationTime,float now)
 	{
-		start =startTimeCamera;
-		end = endTime;
+		start =startX;
+		end = endX;
 		duration = durationTime;
 		startTime = now;
 		lerp  =true;
