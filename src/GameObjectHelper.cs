@@ -7,15 +7,15 @@ public static class GameObjectHelper
 
 
     /// <summary>
-    /// The parameter named depth is the layer index applied to this object and every descendant.
+    /// The layer index is applied to this object and every descendant.
     /// </summary>
-    public static void SetLayerRecursively(this GameObject go, int depth)
+    public static void SetLayerRecursively(this GameObject go, int layer)
     {
 
-        go.layer = depth;
+        go.layer = layer;
         foreach (Transform child in go.transform) 
         {
-            child.gameObject.SetLayerRecursively(depth);
+            child.gameObject.SetLayerRecursively(layer);
         }
     }
 }
