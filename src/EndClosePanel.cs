@@ -5,9 +5,9 @@ public class EndClosePanel : StateMachineBehaviour
 {
 	override public void OnStateExit(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
 	{
-		UnityEngine.SceneManagement.Scene m_active = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+		UnityEngine.SceneManagement.Scene activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 		// Only build indices 0 and 3 hide the panel. Find sees active objects only.
-		if (m_active.buildIndex == 0 || UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 3)
+		if (activeScene.buildIndex == 0 || UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 3)
 		{
 			GameObject.Find("ClosePanel").SetActive(false);
 		}
