@@ -16,7 +16,7 @@ public static class MathHelper
         g = (value >> 8) & 255;
         b = value & 255;
 
-        return new Color((float)r / 255f, (float)g / 255f, (float)b / 255f);
+        return new Color(r / 255f, g / 255f, b / 255f);
     }
 
 
@@ -31,9 +31,7 @@ public static class MathHelper
         var b = Mathf.RoundToInt(color.b * 255);
 
         // Inverse of IntToColor; channels outside 0 to 1 overflow into neighbouring bytes.
-        int value = (r << 16) + (g << 8) + (b);
-
-        return value;
+        return (r << 16) + (g << 8) + (b);
     }
 
     /// <summary>
@@ -65,10 +63,9 @@ public static class MathHelper
         //In case we want to calculate Avg Color with another predefined colors
         if (colors.Length > 0)
         {
-            Color temp = GetColorsAvg(colors);
             // The image average and the supplied colours' average are weighted equally regardless
             // of how many colours are given.
-            return (avgColor + temp) * 0.5f;
+            return (avgColor + GetColorsAvg(colors)) * 0.5f;
         }
         else
         {
@@ -224,13 +221,13 @@ public static class MathHelper
 
         float s = MathHelper.PerpProductXZ(tempPos, v2Dir) / MathHelper.PerpProductXZ(v1Dir, v2Dir);
 
-        Vector3 velocity;
+        Vector3 intersection;
 
-        velocity.x = v1Pos.x + v1Dir.x * s;
-        velocity.z = v1Pos.z + v1Dir.z * s;
-        velocity.y = 0;
+        intersection.x = v1Pos.x + v1Dir.x * s;
+        intersection.z = v1Pos.z + v1Dir.z * s;
+        intersection.y = 0;
 
-        return velocity;
+        return intersection;
 
     }
 
