@@ -49,7 +49,6 @@ void Awake()
     }
 	
 	void Update () {
-        float speed = speedFrame / 1000f;
     }
 
     /// <summary>
