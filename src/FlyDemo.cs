@@ -14,8 +14,7 @@ public class FlyDemo : MonoBehaviour {
 	void Update () {
 		time += Time.deltaTime;
 		// Z swings between -Height and Height with a period of 2π·Speed seconds.
-		var r = Mathf.Cos(time / Speed);
-		t.localPosition = new Vector3(0, 0, r * Height);
+		t.localPosition = new Vector3(0, 0, Mathf.Cos(time / Speed) * Height);
 
 	}
 }
