@@ -167,7 +167,7 @@ public class ServerHandler : Photon.PunBehaviour
         yield return new WaitForSeconds(waitTime);
         if (timerQuantity == 0)
         {
-            timerQuantity = 17;
+            timerQuantity = timerDefult;
 
         }
         timerQuantity--;
@@ -200,9 +200,9 @@ public class ServerHandler : Photon.PunBehaviour
                 break;
             case (byte)action.resetPlayersClass:
 
-                List<Assets.Scripts.multiplayer.player> playe_rs = JsonConvert.DeserializeObject<List<Assets.Scripts.multiplayer.player>>(content.ToString());
+                List<Assets.Scripts.multiplayer.player> receivedPlayers = JsonConvert.DeserializeObject<List<Assets.Scripts.multiplayer.player>>(content.ToString());
                 players.Clear();
-                players = playe_rs;
+                players = receivedPlayers;
 
                 deployedPlayers.Add(players[players.Count - 1].position);
                 foreach (Assets.Scripts.multiplayer.player p in players)
@@ -330,9 +330,9 @@ public class ServerHandler : Photon.PunBehaviour
             case (byte)action.obestacles:
 
 
-                obstacle tempObs = JsonConvert.DeserializeObject<obstacle>(content.ToString());
+                obstacle chunkWave = JsonConvert.DeserializeObject<obstacle>(content.ToString());
 
-                DamagedCarSpawner.instance.LowLevelChunksSpawnMultiplayer(tempObs.time, tempObs.rang, tempObs.prefabIndex);
+                DamagedCarSpawner.instance.LowLevelChunksSpawnMultiplayer(chunkWave.time, chunkWave.rang, chunkWave.prefabIndex);
 
 
                 break;
@@ -620,8 +620,8 @@ public class ServerHandler : Photon.PunBehaviour
     private void showPointOnRadar()
     {
         int randomRadarPos = createRandomPos();
-        GameObject obj1 = Instantiate(Resources.Load("radar_point"), GameObject.Find("PositionsRadar").transform.GetChild(randomRadarPos).transform.position, Quaternion.identity) as GameObject;
-        obj1.transform.SetParent(GameObject.Find("pointsRadar").transform);
+        GameObject radarPoint = Instantiate(Resources.Load("radar_point"), GameObject.Find("PositionsRadar").transform.GetChild(randomRadarPos).transform.position, Quaternion.identity) as GameObject;
+        radarPoint.transform.SetParent(GameObject.Find("pointsRadar").transform);
     }
 
     private int createRandomPos()
@@ -629,9 +629,7 @@ public class ServerHandler : Photon.PunBehaviour
         if (radar.Count == 0)
             fillingRadarArray();
 
-        System.DateTime date1 = System.DateTime.Now;
-
-        Random.seed = date1.Millisecond;
+        Random.seed = System.DateTime.Now.Millisecond;
         int position = Random.Range(0, radar.Count);
         int radarPos = radar[position];
         radar.RemoveAt(position);
@@ -687,9 +685,7 @@ public class ServerHandler : Photon.PunBehaviour
 
     public int getPlayerId()
     {
-        int tempId;
-        tempId = PhotonNetwork.player.ID;
-        return tempId;
+        return PhotonNetwork.player.ID;
     }
 
     void SetPosition()
