@@ -230,15 +230,15 @@ public class ArrangePlayers : Photon.MonoBehaviour {
     private float posPlayer_BOT() {
         float pos = 0f;
 
-        float distanceFromMiddle = 
+        float firstCarFromStart = 
             System.Math.Abs(
                 RoadManager.instance.getFirstCar().transform.position.z
                 - 
                 OBDAVIO_GameplayHandler.Instance.spawnPoint.transform.position.z);
 
-        float posPlayer = RoadManager.instance.getsecondCar().transform.position.z - OBDAVIO_GameplayHandler.Instance.spawnPoint.transform.position.z;
+        float secondCarFromStart = RoadManager.instance.getsecondCar().transform.position.z - OBDAVIO_GameplayHandler.Instance.spawnPoint.transform.position.z;
 
-        pos = distanceFromMiddle == 0f ? 230f : 230f - (posPlayer / distanceFromMiddle) * 460f;
+        pos = firstCarFromStart == 0f ? 230f : 230f - (secondCarFromStart / firstCarFromStart) * 460f;
 
         return pos;
     }
@@ -293,7 +293,7 @@ public class ArrangePlayers : Photon.MonoBehaviour {
     private void creatingExitedPlayer(string id, int index) {
         // The local player never draws an exited avatar for itself.
         if (id != PhotonNetwork.player.ID.ToString()) {
-            GameObject playerAvatar = RankData.instance.createPlayer(
+            RankData.instance.createPlayer(
                 new Vector2(230f - (index * distanceExitedPlayers), yPosition),
                 6,
                 getPlayerNameFromList(id));
@@ -447,14 +447,14 @@ public class ArrangePlayers : Photon.MonoBehaviour {
         if (kind == 3) {
             player = Instantiate(Resources.Load("playerEmpty")) as GameObject;
         } else {
-            int parameter;
+            int avatarType;
             if (id == ServerHandler.instance.carName) {
-                parameter = 1;
+                avatarType = 1;
             } else {
-                parameter = 2;
+                avatarType = 2;
             }
             // The first argument is overwritten by the localPosition set below.
-            player = RankData.instance.createPlayer(new Vector2(-230, yPosition), parameter, id);
+            player = RankData.instance.createPlayer(new Vector2(-230, yPosition), avatarType, id);
         }
 
         if (kind != 3) {
@@ -505,27 +505,27 @@ public class ArrangePlayers : Photon.MonoBehaviour {
     }
 
     public string getPlayerName(string id) {
-        string n = string.Empty;
+        string playerName = string.Empty;
 
         // The last match wins; an unknown id gives an empty name.
         foreach (Assets.Scripts.multiplayer.player player in ServerHandler.instance.players) {
             if (player.id == id) {
-                n = player.name;
+                playerName = player.name;
             }
         }
-        return n;
+        return playerName;
     }
 
     private string getPlayerNameFromList(string id) {
-        string n = string.Empty;
+        string playerName = string.Empty;
 
         foreach (KeyValuePair<string, string> player in ServerHandler.instance.playerNames) {
             if (player.Key == id) {
 
-                n = player.Value;
+                playerName = player.Value;
             }
         }
-        return n;
+        return playerName;
     }
 
 }
