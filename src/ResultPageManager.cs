@@ -183,9 +183,7 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     public double DistanceCounter(GameObject player)
     {
-        var gameSpawn = spawn.transform.position;
-        double distance = Vector3.Distance(gameSpawn, player.transform.position) / 1000.0;
-        return distance;
+        return Vector3.Distance(spawn.transform.position, player.transform.position) / 1000.0;
     }
 
     void colorizePlayer(GameObject player)
@@ -350,8 +348,7 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     void finalLeaderboard(List<gameOver> players, int activePlayers)
     {
-        List<gameOver> tempPlayers = new List<gameOver>();
-        tempPlayers = players;
+        List<gameOver> tempPlayers = players;
         tempPlayers.Reverse();
         for (int i = 0; i < tempPlayers.Count; i++)
         {
@@ -404,8 +401,7 @@ public class ResultPageManager : MonoBehaviour
 
     void createDefeatedPlayer(List<gameOver> players, int activePlayers)
     {
-        List<gameOver> tempPlayers = new List<gameOver>();
-        tempPlayers = players;
+        List<gameOver> tempPlayers = players;
         tempPlayers.Reverse();
         int index = 0;
         // Defeated cards start at slot 3 when two players are active and at slot 4 otherwise. With
@@ -585,8 +581,7 @@ public class ResultPageManager : MonoBehaviour
 
     string getGameoverState(int mode)
     {
-        string result = null;
-        return result;
+        return null;
     }
 
     private string ScoreCalc()
@@ -595,8 +590,7 @@ public class ResultPageManager : MonoBehaviour
         // Score is distance times 100 plus coins times 10, each truncated. For example, 3.25 and
         // 15 coins give 325 + 150 = 475.
         scoreInt = (int)(GUIController.instance.distanceDBL * 100) + (int)(OBDAVIO_PlayerHandler.Instance.totalCoins * 10);
-        string scoreString = scoreInt.ToString();
-        return scoreString;
+        return scoreInt.ToString();
     }
 
     private int getLevel(int score)
@@ -611,7 +605,7 @@ public class ResultPageManager : MonoBehaviour
             // Level grows with the square root of score. At 5000, sqrt(625) = 25 gives (75 + 25) /
             // 50 = 2. At 14375, sqrt(10000) = 100 gives 175 / 50 = 3. Scores below 5000 are always
             // level 1.
-            level = (int)((75 + Mathf.Sqrt(float.Parse((score-4375).ToString()))) / 50);
+            level = (int)((75 + Mathf.Sqrt(score-4375)) / 50);
         }
         return level;
     }
