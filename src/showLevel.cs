@@ -45,7 +45,7 @@ public class showLevel : MonoBehaviour
 
         if (score < 5000)
         {
-            _slider.fillAmount = (float)(score) / ((5000.0f));
+            _slider.fillAmount = (score) / ((5000.0f));
             Debug.Log(gameObject.name + _slider.fillAmount);
         }
         else
@@ -69,7 +69,7 @@ public class showLevel : MonoBehaviour
         }
         else
         {
-            level = (int)((75.0f + Mathf.Sqrt(float.Parse((score - 4375).ToString()))) / 50.0f);
+            level = (int)((75.0f + Mathf.Sqrt(score - 4375)) / 50.0f);
         }
 
         return level;
@@ -81,7 +81,6 @@ public class showLevel : MonoBehaviour
     /// </summary>
     private int scoreM(int level)
     {
-        int score = ((1 + (level - 2) * (level - 1) / 2) * 5000);
-        return score;
+        return ((1 + (level - 2) * (level - 1) / 2) * 5000);
     }
 }
