@@ -230,44 +230,44 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     List<gameOver> activePlayer()
     {
-        List<gameOver> player = new List<gameOver>();
+        List<gameOver> cards = new List<gameOver>();
         if (!ServerHandler.instance.botMode)
         {
-            foreach (var p in ServerHandler.instance.players)
+            foreach (var player in ServerHandler.instance.players)
             {
-                gameOver p1 = new gameOver();
-                p1.avatar = p.avatarString;
+                gameOver card = new gameOver();
+                card.avatar = player.avatarString;
                 // int.Parse throws if a player ID is not numeric.
-                p1.playerId = int.Parse(p.id);
-                p1.distance = calculateDistance(int.Parse(p.id));
-                p1.type = 0;
-                player.Add(p1);
+                card.playerId = int.Parse(player.id);
+                card.distance = calculateDistance(int.Parse(player.id));
+                card.type = 0;
+                cards.Add(card);
             }
         }
         else
         {
             if (ServerHandler.instance.botLost)
             {
-                gameOver p1 = new gameOver();
-                p1.avatar = UserDataInit.instance.avatarString;
-                p1.playerId = 1;
-                p1.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find(ServerHandler.instance.carName)));
-                p1.type = ServerHandler.instance.kindLoose;
-                player.Add(p1);
+                gameOver card = new gameOver();
+                card.avatar = UserDataInit.instance.avatarString;
+                card.playerId = 1;
+                card.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find(ServerHandler.instance.carName)));
+                card.type = ServerHandler.instance.kindLoose;
+                cards.Add(card);
             }
             else
             {
-                gameOver p2 = new gameOver();
-                p2.avatar = UserDataInit.instance.avatarString;
-                p2.playerId = 0;
-                p2.playerName = ServerHandler.instance.botName;
-                p2.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find("Bot_Car(Clone)")));
-                p2.type = ServerHandler.instance.kindLoose;
-                player.Add(p2);
+                gameOver card = new gameOver();
+                card.avatar = UserDataInit.instance.avatarString;
+                card.playerId = 0;
+                card.playerName = ServerHandler.instance.botName;
+                card.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find("Bot_Car(Clone)")));
+                card.type = ServerHandler.instance.kindLoose;
+                cards.Add(card);
             }
 
         }
-        return player;
+        return cards;
     }
 
     int calculateDistance(int id)
@@ -282,45 +282,45 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     List<gameOver> defeatedPlayer()
     {
-        List<gameOver> player = new List<gameOver>();
+        List<gameOver> cards = new List<gameOver>();
         if (!ServerHandler.instance.botMode)
         {
             for (int i = 0; i < ServerHandler.instance.gameData.defeatedPlayer.Count; i++)
             {
-                gameOver p1 = new gameOver();
-                p1.avatar = ServerHandler.instance.gameData.defeatedPlayer[i].avatar;
-                p1.playerName = ServerHandler.instance.gameData.defeatedPlayer[i].name;
-                p1.playerId = ServerHandler.instance.gameData.defeatedPlayer[i].id;
-                p1.distance = ServerHandler.instance.gameData.defeatedPlayer[i].distance;
-                p1.type = ServerHandler.instance.gameData.defeatedPlayer[i].type;
-                player.Add(p1);
+                gameOver card = new gameOver();
+                card.avatar = ServerHandler.instance.gameData.defeatedPlayer[i].avatar;
+                card.playerName = ServerHandler.instance.gameData.defeatedPlayer[i].name;
+                card.playerId = ServerHandler.instance.gameData.defeatedPlayer[i].id;
+                card.distance = ServerHandler.instance.gameData.defeatedPlayer[i].distance;
+                card.type = ServerHandler.instance.gameData.defeatedPlayer[i].type;
+                cards.Add(card);
             }
         }
         else
         {
             if (!ServerHandler.instance.botLost)
             {
-                gameOver p2 = new gameOver();
-                p2.avatar = UserDataInit.instance.avatarString;
-                p2.playerName = ServerHandler.instance.carName;
-                p2.playerId = 1;
-                p2.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find(ServerHandler.instance.carName)));
-                p2.type = ServerHandler.instance.kindLoose;
-                player.Add(p2);
+                gameOver card = new gameOver();
+                card.avatar = UserDataInit.instance.avatarString;
+                card.playerName = ServerHandler.instance.carName;
+                card.playerId = 1;
+                card.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find(ServerHandler.instance.carName)));
+                card.type = ServerHandler.instance.kindLoose;
+                cards.Add(card);
             }
             else
             {
-                gameOver p2 = new gameOver();
-                p2.avatar = UserDataInit.instance.avatarString;
-                p2.playerName = ServerHandler.instance.botName;
-                p2.playerId = 0;
-                p2.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find("Bot_Car(Clone)")));
-                p2.type = ServerHandler.instance.kindLoose;
-                player.Add(p2);
+                gameOver card = new gameOver();
+                card.avatar = UserDataInit.instance.avatarString;
+                card.playerName = ServerHandler.instance.botName;
+                card.playerId = 0;
+                card.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find("Bot_Car(Clone)")));
+                card.type = ServerHandler.instance.kindLoose;
+                cards.Add(card);
             }
 
         }
-        return player;
+        return cards;
     }
 
     void players(List<gameOver> activePlayer, List<gameOver> defeatedPlayer)
