@@ -26,7 +26,7 @@ public class RankData : MonoBehaviour {
 	
 	public Color name5;
 	
-	GameObject PersonUi,Text;
+	GameObject PersonUi,nameText;
 	
 	public GameObject line;
 
@@ -53,30 +53,30 @@ public class RankData : MonoBehaviour {
 	/// </summary>
 	public GameObject createPlayer(Vector2 position, int type, string name){
 		
-		GameObject Player =(GameObject) Instantiate(player);
+		GameObject Player = Instantiate(player);
 	    // Prefab layout: child 0 holds the background image at index 0, the name text at 1 and,
 	    // for type 6, an extra image at 2.
-	    PersonUi = (GameObject)Player.transform.GetChild(0).transform.GetChild(0).gameObject;
+	    PersonUi = Player.transform.GetChild(0).transform.GetChild(0).gameObject;
 		
-		Text = (GameObject)Player.transform.GetChild(0).transform.GetChild(1).gameObject;
+		nameText = Player.transform.GetChild(0).transform.GetChild(1).gameObject;
 		
 		switch(type)
 		{
 		 // Type 1 keeps the prefab's own marker sprite.
 		 case 1 :
-		   Text.GetComponent<UnityEngine.UI.Text>().color = name1;
+		   nameText.GetComponent<UnityEngine.UI.Text>().color = name1;
 		   Player.GetComponent<tale>().type = "RED";
 		   break;
 		 case 2 :	
 		   Player.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = Splayer2;	   
-		    Text.GetComponent<UnityEngine.UI.Text>().color = name2;
+		    nameText.GetComponent<UnityEngine.UI.Text>().color = name2;
 			 Player.GetComponent<tale>().type = "BLUE";
 		    break;
 			
 		 case 3 :
 		    
 		    Player.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = Splayer3;	
-		    Text.GetComponent<UnityEngine.UI.Text>().color = name3;
+		    nameText.GetComponent<UnityEngine.UI.Text>().color = name3;
 			 Player.GetComponent<tale>().type = "GREEN";
 		    break;
 			
@@ -84,7 +84,7 @@ public class RankData : MonoBehaviour {
 			
 		   Player.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = Splayer4;
 			
-		   Text.GetComponent<UnityEngine.UI.Text>().color = name4;
+		   nameText.GetComponent<UnityEngine.UI.Text>().color = name4;
             Player.GetComponent<tale>().type = "YELLOW";
 		    break;
 			
@@ -92,14 +92,14 @@ public class RankData : MonoBehaviour {
 		 case 5 :
 		    Player.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = Sunknown;
 		    PersonUi.GetComponent<UnityEngine.UI.Image>().sprite = unkownBack;
-			Text.GetComponent<UnityEngine.UI.Text>().color = name5;
+			nameText.GetComponent<UnityEngine.UI.Text>().color = name5;
 		    break;
 			
 		 case 6 ://user
 		    Player.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = Sunknown;
 			Player.transform.GetChild(0).transform.GetChild(2).GetComponent<UnityEngine.UI.Image>().enabled=true;
 		    PersonUi.GetComponent<UnityEngine.UI.Image>().sprite = unkownBack;
-			Text.GetComponent<UnityEngine.UI.Text>().color = name5;
+			nameText.GetComponent<UnityEngine.UI.Text>().color = name5;
 		    break;
 		
 		}
@@ -108,7 +108,7 @@ public class RankData : MonoBehaviour {
 			createTail(type);
 		}
 	   if(type!=0){
-		Text.GetComponent<UnityEngine.UI.Text>().text = name;
+		nameText.GetComponent<UnityEngine.UI.Text>().text = name;
 	    // Scale and position are set after parenting so they are relative to this panel.
 	    Player.transform.SetParent(gameObject.transform);
 	    Player.transform.localScale = new Vector3(1,1,1);
