@@ -11,8 +11,8 @@ public class CalculatePing : MonoBehaviour
     void ping()
     {
         // The ping runs asynchronously, and time reads -1 until a reply arrives.
-        Ping p = new UnityEngine.Ping("203.0.113.10");
-        GetComponent<Text>().text = p.time.ToString();
+        Ping pingRequest = new UnityEngine.Ping("203.0.113.10");
+        GetComponent<Text>().text = pingRequest.time.ToString();
 
 
     }

@@ -19,7 +19,7 @@ public class PieGraph : MonoBehaviour
     void GraphMaker()
     {
         //the original variables for the angles and the summ of the values 
-        float summ = 0; float angle = 0; float oldangle;float s;
+        float summ = 0; float angle = 0; float oldangle;float midAngle;
         //foreach value we add it to the sums
         for (int i = 0; i < values.Length; i++)
         {
@@ -47,9 +47,9 @@ public class PieGraph : MonoBehaviour
             //then set the texts(names) rotation to be the middle of the previous wedge and this wedge
             texts[i].transform.rotation = Quaternion.Euler(new Vector3(0, 0, (angle + oldangle) / 2));
             //secondly where should the numbers be (text in number pos) 
-            s = (angle + oldangle) / 2;
+            midAngle = (angle + oldangle) / 2;
             //set its rotation accordingly
-            numbers[i].transform.localRotation = Quaternion.Euler(new Vector3(0, 0, s * -1));
+            numbers[i].transform.localRotation = Quaternion.Euler(new Vector3(0, 0, midAngle * -1));
         }
     }
 
