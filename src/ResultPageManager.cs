@@ -183,9 +183,7 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     public double DistanceCounter(GameObject player)
     {
-        var gameSpawn = spawn.transform.position;
-        double distance = Vector3.Distance(gameSpawn, player.transform.position) / 1000.0;
-        return distance;
+        return Vector3.Distance(spawn.transform.position, player.transform.position) / 1000.0;
     }
 
     void colorizePlayer(GameObject player)
@@ -232,44 +230,44 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     List<gameOver> activePlayer()
     {
-        List<gameOver> player = new List<gameOver>();
+        List<gameOver> cards = new List<gameOver>();
         if (!ServerHandler.instance.botMode)
         {
-            foreach (var p in ServerHandler.instance.players)
+            foreach (var player in ServerHandler.instance.players)
             {
-                gameOver p1 = new gameOver();
-                p1.avatar = p.avatarString;
+                gameOver card = new gameOver();
+                card.avatar = player.avatarString;
                 // int.Parse throws if a player ID is not numeric.
-                p1.playerId = int.Parse(p.id);
-                p1.distance = calculateDistance(int.Parse(p.id));
-                p1.type = 0;
-                player.Add(p1);
+                card.playerId = int.Parse(player.id);
+                card.distance = calculateDistance(int.Parse(player.id));
+                card.type = 0;
+                cards.Add(card);
             }
         }
         else
         {
             if (ServerHandler.instance.botLost)
             {
-                gameOver p1 = new gameOver();
-                p1.avatar = UserDataInit.instance.avatarString;
-                p1.playerId = 1;
-                p1.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find(ServerHandler.instance.carName)));
-                p1.type = ServerHandler.instance.kindLoose;
-                player.Add(p1);
+                gameOver card = new gameOver();
+                card.avatar = UserDataInit.instance.avatarString;
+                card.playerId = 1;
+                card.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find(ServerHandler.instance.carName)));
+                card.type = ServerHandler.instance.kindLoose;
+                cards.Add(card);
             }
             else
             {
-                gameOver p2 = new gameOver();
-                p2.avatar = UserDataInit.instance.avatarString;
-                p2.playerId = 0;
-                p2.playerName = ServerHandler.instance.botName;
-                p2.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find("Bot_Car(Clone)")));
-                p2.type = ServerHandler.instance.kindLoose;
-                player.Add(p2);
+                gameOver card = new gameOver();
+                card.avatar = UserDataInit.instance.avatarString;
+                card.playerId = 0;
+                card.playerName = ServerHandler.instance.botName;
+                card.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find("Bot_Car(Clone)")));
+                card.type = ServerHandler.instance.kindLoose;
+                cards.Add(card);
             }
 
         }
-        return player;
+        return cards;
     }
 
     int calculateDistance(int id)
@@ -284,45 +282,45 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     List<gameOver> defeatedPlayer()
     {
-        List<gameOver> player = new List<gameOver>();
+        List<gameOver> cards = new List<gameOver>();
         if (!ServerHandler.instance.botMode)
         {
             for (int i = 0; i < ServerHandler.instance.gameData.defeatedPlayer.Count; i++)
             {
-                gameOver p1 = new gameOver();
-                p1.avatar = ServerHandler.instance.gameData.defeatedPlayer[i].avatar;
-                p1.playerName = ServerHandler.instance.gameData.defeatedPlayer[i].name;
-                p1.playerId = ServerHandler.instance.gameData.defeatedPlayer[i].id;
-                p1.distance = ServerHandler.instance.gameData.defeatedPlayer[i].distance;
-                p1.type = ServerHandler.instance.gameData.defeatedPlayer[i].type;
-                player.Add(p1);
+                gameOver card = new gameOver();
+                card.avatar = ServerHandler.instance.gameData.defeatedPlayer[i].avatar;
+                card.playerName = ServerHandler.instance.gameData.defeatedPlayer[i].name;
+                card.playerId = ServerHandler.instance.gameData.defeatedPlayer[i].id;
+                card.distance = ServerHandler.instance.gameData.defeatedPlayer[i].distance;
+                card.type = ServerHandler.instance.gameData.defeatedPlayer[i].type;
+                cards.Add(card);
             }
         }
         else
         {
             if (!ServerHandler.instance.botLost)
             {
-                gameOver p2 = new gameOver();
-                p2.avatar = UserDataInit.instance.avatarString;
-                p2.playerName = ServerHandler.instance.carName;
-                p2.playerId = 1;
-                p2.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find(ServerHandler.instance.carName)));
-                p2.type = ServerHandler.instance.kindLoose;
-                player.Add(p2);
+                gameOver card = new gameOver();
+                card.avatar = UserDataInit.instance.avatarString;
+                card.playerName = ServerHandler.instance.carName;
+                card.playerId = 1;
+                card.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find(ServerHandler.instance.carName)));
+                card.type = ServerHandler.instance.kindLoose;
+                cards.Add(card);
             }
             else
             {
-                gameOver p2 = new gameOver();
-                p2.avatar = UserDataInit.instance.avatarString;
-                p2.playerName = ServerHandler.instance.botName;
-                p2.playerId = 0;
-                p2.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find("Bot_Car(Clone)")));
-                p2.type = ServerHandler.instance.kindLoose;
-                player.Add(p2);
+                gameOver card = new gameOver();
+                card.avatar = UserDataInit.instance.avatarString;
+                card.playerName = ServerHandler.instance.botName;
+                card.playerId = 0;
+                card.distance = Convert.ToInt32(OBDAVIO_GameplayHandler.Instance.DistanceCounter(GameObject.Find("Bot_Car(Clone)")));
+                card.type = ServerHandler.instance.kindLoose;
+                cards.Add(card);
             }
 
         }
-        return player;
+        return cards;
     }
 
     void players(List<gameOver> activePlayer, List<gameOver> defeatedPlayer)
@@ -350,8 +348,7 @@ public class ResultPageManager : MonoBehaviour
     /// </summary>
     void finalLeaderboard(List<gameOver> players, int activePlayers)
     {
-        List<gameOver> tempPlayers = new List<gameOver>();
-        tempPlayers = players;
+        List<gameOver> tempPlayers = players;
         tempPlayers.Reverse();
         for (int i = 0; i < tempPlayers.Count; i++)
         {
@@ -404,8 +401,7 @@ public class ResultPageManager : MonoBehaviour
 
     void createDefeatedPlayer(List<gameOver> players, int activePlayers)
     {
-        List<gameOver> tempPlayers = new List<gameOver>();
-        tempPlayers = players;
+        List<gameOver> tempPlayers = players;
         tempPlayers.Reverse();
         int index = 0;
         // Defeated cards start at slot 3 when two players are active and at slot 4 otherwise. With
@@ -585,8 +581,7 @@ public class ResultPageManager : MonoBehaviour
 
     string getGameoverState(int mode)
     {
-        string result = null;
-        return result;
+        return null;
     }
 
     private string ScoreCalc()
@@ -595,8 +590,7 @@ public class ResultPageManager : MonoBehaviour
         // Score is distance times 100 plus coins times 10, each truncated. For example, 3.25 and
         // 15 coins give 325 + 150 = 475.
         scoreInt = (int)(GUIController.instance.distanceDBL * 100) + (int)(OBDAVIO_PlayerHandler.Instance.totalCoins * 10);
-        string scoreString = scoreInt.ToString();
-        return scoreString;
+        return scoreInt.ToString();
     }
 
     private int getLevel(int score)
@@ -611,7 +605,7 @@ public class ResultPageManager : MonoBehaviour
             // Level grows with the square root of score. At 5000, sqrt(625) = 25 gives (75 + 25) /
             // 50 = 2. At 14375, sqrt(10000) = 100 gives 175 / 50 = 3. Scores below 5000 are always
             // level 1.
-            level = (int)((75 + Mathf.Sqrt(float.Parse((score-4375).ToString()))) / 50);
+            level = (int)((75 + Mathf.Sqrt(score-4375)) / 50);
         }
         return level;
     }
